@@ -24,7 +24,7 @@ namespace AndroidInterface
 
         public override bool onBack()
         {
-            BaseFragment.changeFragment((int)NavigationManager.NavigationEnum.GAME_SELECTION);
+            BaseFragment.changeFragment((int)SideMenuActions.NEW_GAME);
             return true;
         }
     }

@@ -67,7 +67,7 @@ namespace AndroidInterface
         public override bool onBack()
         {
 
-            BaseFragment.changeFragment((int)NavigationManager.NavigationEnum.MAIN_MENU);
+            BaseFragment.changeFragment((int)SideMenuActions.OVERVIEW);
             return true;
         }
 
@@ -157,7 +157,7 @@ namespace AndroidInterface
                     {
                         GameData.user.name = changes.username;
                         this.saveUsernameAndPassword(changes.username,changes.password);
-                        BaseFragment.changeFragment((int)NavigationManager.NavigationEnum.MAIN_MENU);
+                        BaseFragment.changeFragment((int)SideMenuActions.OVERVIEW);
 
                         this.showErrorDialog(GetString(Resource.String.sign_up_success), GetString(Resource.String.sign_up_success_title));
                     }
@@ -225,7 +225,7 @@ namespace AndroidInterface
 
                         GameData.user.name = changes.username;
                         saveUsernameAndPassword(changes.username, changes.password);
-                        BaseFragment.changeFragment((int)NavigationManager.NavigationEnum.MAIN_MENU);
+                        BaseFragment.changeFragment((int)SideMenuActions.OVERVIEW);
 
                         this.showErrorDialog(GetString(Resource.String.sign_up_success), GetString(Resource.String.sign_up_success_title));
                     }

@@ -14,7 +14,6 @@ using SharedCodeBase.Web;
 using SharedCodeBase.Utilities;
 using Android.Graphics;
 using Android.Graphics.Drawables;
-using Android.Provider;
 using Android.Views.InputMethods;
 using Android.Media;
 using Android.Util;

@@ -6,16 +6,11 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using Android.Support.V4;
 using Java.Lang;
 using SharedCodeBase.Model;
-using Android.Accounts;
 using Android.Util;
 using SharedCodeBase.Utilities;
-using Com.Facebook;
-using Com.Facebook.Login;
 using Android.Content;
-using SharedCodeBase.Analytics;
 
 namespace AndroidInterface
 {

@@ -77,7 +77,7 @@ namespace AndroidInterface
             ChatFragment.grp = group;
             ChatFragment.user = null;
             ChatFragment.game = null;
-            changeFragment((int)activityIndex.CHAT);
+            changeFragment(19);
         }
 
         public void OnClick(View v)
@@ -87,7 +87,7 @@ namespace AndroidInterface
                 case Resource.Id.edit:
                     GroupModifyFragment.create = false;
                     GroupModifyFragment.gEdit = group;
-                    changeFragment((int)activityIndex.GROUP_MODIFY);
+                    changeFragment((int)SideMenuActions.ADD_GROUP);
                     break;
                 case Resource.Id.leave:;
                     if (member)
@@ -143,7 +143,7 @@ namespace AndroidInterface
                     {
                         this.showProgressDialog();
                         await GroupClient.leaveGroup(group.groupId);
-                        changeFragment((int)activityIndex.GROUPVIEW);
+                        changeFragment((int)SideMenuActions.GROUPS);
                         BaseFragment.activity.sideMenu.incrementGroupCounter(-1);
                         this.hideProgressDialog();
                         
@@ -158,13 +158,13 @@ namespace AndroidInterface
                 }
                 catch (OperationCanceledException e)
                 {
-                    changeFragment((int)activityIndex.GROUPVIEW);
+                    changeFragment((int)SideMenuActions.GROUPS);
                 }
                 catch (ClientException e)
                 {
                     if (e.errorCode.ToString().ToUpper().Equals("TIMEOUT"))
                     {
-                        changeFragment((int)activityIndex.GROUPVIEW);
+                        changeFragment((int)SideMenuActions.GROUPS);
                     }
                     else
                     {
@@ -245,7 +245,7 @@ namespace AndroidInterface
 
         public override Boolean onBack()
         {
-            changeFragment((int)activityIndex.GROUPVIEW);
+            changeFragment((int)SideMenuActions.GROUPS);
             return true;
         }
 

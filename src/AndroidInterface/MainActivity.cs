@@ -17,12 +17,10 @@ namespace AndroidInterface
     using Android.Widget;
     using Com.Google.Ads.Conversiontracking;
     using DroidSource;
+    using Permission = Android.Content.PM.Permission;
     using Java.Lang;
     using Dalriren;
-    using Dalriren.DE.Business;
-    using Dalriren.DE.Business.DOCManagement;
     using SharedCodeBase.Model;
-    using SharedCodeBase.Modules.Client;
     using SharedCodeBase.Utilities;
     using System;
     using System.Collections.Generic;
@@ -167,6 +165,8 @@ namespace AndroidInterface
 
                 System.Console.WriteLine(Dalriren.SchlaubayerSettings.Instance.ServerURL);
                 System.Console.WriteLine(Dalriren.SchlaubayerSettings.Instance.AuthServer);
+                SharedCodeBase.Web.BaseClient.Instance.ServerURL = Dalriren.SchlaubayerSettings.Instance.ServerURL;
+                SharedCodeBase.Web.BaseClient.Instance.AuthServer = Dalriren.SchlaubayerSettings.Instance.AuthServer;
             }
         }
 

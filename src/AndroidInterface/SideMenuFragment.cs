@@ -215,6 +215,7 @@ namespace AndroidInterface
 		}
 
 		public void incrementGroupCounter(int amount) {
+			updateGroupCounter(this.groupCount + amount);
 		}
 
 		public void updateGroupCounter(int counter) {

@@ -90,7 +90,7 @@ namespace DroidSource{
                     // takes the same lock.
                     using (await GameData.m_lock.LockAsync())
 	                {
-                        await AuthenticationClient.GCM_PushToken(token, MainApp.DEBUG);
+                        await AuthenticationClient.GCM_PushToken(token, MainApp.DEBUG, GCMIntentService.PUSH_VERSION);
 	                    Log.Debug("GCM", "Register Done");	
 	                }
 	            }

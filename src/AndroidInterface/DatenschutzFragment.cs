@@ -1,0 +1,6 @@
+namespace AndroidInterface
+{
+    public class DatenschutzFragment : BaseFragment
+    {
+    }
+}

@@ -1,0 +1,56 @@
+using System.Collections.Generic;
+using Android.Content;
+using Android.Preferences;
+using Newtonsoft.Json;
+
+namespace AndroidInterface
+{
+    /// <summary>
+    /// Games that a push reported as finished, kept until the overview has shown them.
+    /// </summary>
+    public class FinishedGames
+    {
+        private const string KEY = "finished_games";
+
+        private class Entry
+        {
+            public string text;
+            public bool didWin;
+        }
+
+        private readonly ISharedPreferences prefs;
+
+        public FinishedGames(Context context)
+        {
+            prefs = PreferenceManager.GetDefaultSharedPreferences(context);
+        }
+
+        private List<Entry> load()
+        {
+            return JsonConvert.DeserializeObject<List<Entry>>(prefs.GetString(KEY, "[]"));
+        }
+
+        public void add(string text, bool didWin)
+        {
+            lock (typeof(FinishedGames))
+            {
+                List<Entry> entries = load();
+                entries.Add(new Entry { text = text, didWin = didWin });
+                prefs.Edit().PutString(KEY, JsonConvert.SerializeObject(entries)).Commit();
+            }
+        }
+
+        /// <summary>
+        /// The status texts of all entries, which are removed.
+        /// </summary>
+        public List<string> takeAll()
+        {
+            lock (typeof(FinishedGames))
+            {
+                List<string> texts = load().ConvertAll(e => e.text);
+                prefs.Edit().Remove(KEY).Commit();
+                return texts;
+            }
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace AndroidInterface
+{
+    public class ImpressumFragment : BaseFragment
+    {
+    }
+}

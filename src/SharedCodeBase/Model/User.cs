@@ -1,0 +1,60 @@
+// A player as the server describes him, and the signed-in player (me).
+using System;
+using System.Collections.Generic;
+using System.Json;
+using System.Linq;
+
+namespace SharedCodeBase.Model
+{
+	public class User
+	{
+		static User current;
+
+		public string userId, name, facebookId, avatar_url;
+		public bool premium, guest, blocked;
+		public int best_score, group_count;
+
+		public static User me ()
+		{
+			return current;
+		}
+
+		public static void setMe (User user)
+		{
+			current = user;
+		}
+
+		public static User createFromInfo (JsonValue info)
+		{
+			return info is null ? null : fill (new User (), info);
+		}
+
+		public static List<User> createListFromInfo (JsonValue info)
+		{
+			return ((JsonArray)info).Select (createFromInfo).ToList ();
+		}
+
+		protected static T fill<T> (T u, JsonValue info) where T : User
+		{
+			u.userId = info ["user_id"];
+			u.name = info ["name"];
+			u.premium = info ["premium"];
+			u.guest = info ["guest"];
+			u.blocked = info ["blocked"];
+			u.best_score = info ["best_score"];
+			u.group_count = info ["group_count"];
+			u.facebookId = info ["facebook_id"];
+			u.avatar_url = info ["avatar_url"];
+			return u;
+		}
+	}
+
+	/// <summary>A member of a group, as the group's user list carries him.</summary>
+	public class GroupUser : User
+	{
+		public static new GroupUser createFromInfo (JsonValue info)
+		{
+			return info is null ? null : fill (new GroupUser (), info);
+		}
+	}
+}

@@ -1,0 +1,44 @@
+// Web client of the signed-in player's own data: profile, avatar, position.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Threading.Tasks;
+using SharedCodeBase.Model;
+
+namespace SharedCodeBase.Web
+{
+	public class UserManagementClient
+	{
+		/// <summary>loginName is the fresh partner token when the partner password changes, "" otherwise.</summary>
+		public static async Task updateUserData (string email, string name, string password, string postcode, string loginName)
+		{
+			var args = new Dictionary<string, string> {
+				{ "email", email }, { "name", name }, { "password", password }, { "plz", postcode }, { "antenne_token", loginName }
+			};
+			await BaseClient.Instance.postAuthed ("ws/user/update", args);
+		}
+
+		/// <summary>The whole PNG goes base64-encoded in the "avatar" field.</summary>
+		public static async Task<User> uploadAvatar (Stream png)
+		{
+			var bytes = new MemoryStream ();
+			if (png is MemoryStream ms)
+				bytes = ms;
+			else
+				png.CopyTo (bytes);
+			var args = new Dictionary<string, string> { { "avatar", Convert.ToBase64String (bytes.ToArray ()) } };
+			var resp = await BaseClient.Instance.postAuthed ("ws/user/avatar", args);
+			return User.createFromInfo (resp ["user"]);
+		}
+
+		public static async Task updatePosition (double latitude, double longitude)
+		{
+			var args = new Dictionary<string, string> {
+				{ "latitude", latitude.ToString (CultureInfo.InvariantCulture) },
+				{ "longitude", longitude.ToString (CultureInfo.InvariantCulture) }
+			};
+			await BaseClient.Instance.postAuthed ("ws/user/position", args);
+		}
+	}
+}
