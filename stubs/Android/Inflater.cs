@@ -30,6 +30,7 @@ namespace AndroidStandIn
             string a(string n) => (string)e.Attribute(A + n);
             var id = a("id");
             if (id != null && id.Contains('/')) view.Id = res.Id("Id", id.Substring(id.IndexOf('/') + 1));
+            if (a("background")?.StartsWith("@drawable/") == true) view.SetBackgroundResource(res.Id("Drawable", a("background").Substring(10)));
             view.Visibility = a("visibility") switch { "gone" => ViewStates.Gone, "invisible" => ViewStates.Invisible, _ => ViewStates.Visible };
             if (view is TextView tv)
             {

@@ -51,7 +51,7 @@ namespace AndroidHost
             Console.Write(device.Screen());
 
             string line;
-            while (!device.Finished && (line = Console.ReadLine()) != null)
+            while (!device.Finished && (Console.IsInputRedirected || Prompt()) && (line = Console.ReadLine()) != null)
             {
                 line = line.Trim();
                 if (line == "") continue;
@@ -62,5 +62,7 @@ namespace AndroidHost
             standIn?.Dispose();
             return 0;
         }
+
+        static bool Prompt() { Console.Write("> "); return true; }
     }
 }
