@@ -11,7 +11,7 @@ namespace AndroidInterface
 {
     /// <summary>
     /// The user's games; the action bar's right button reloads them. Tapping a game opens its
-    /// overview (screen 21).
+    /// overview (screen 21); the new-game button opens the game selection.
     /// </summary>
     public class OverviewFragment : BaseFragment, AdapterView.IOnItemClickListener
     {
@@ -32,7 +32,8 @@ namespace AndroidInterface
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            View view = inflater.Inflate(Resource.Layout.fragment_list, container, false);
+            View view = inflater.Inflate(Resource.Layout.fragment_overview, container, false);
+            view.FindViewById(Resource.Id.overview_new_game).Click += (sender, e) => changeFragment((int)SideMenuActions.NEW_GAME);
             ListView list = view.FindViewById<ListView>(Resource.Id.list);
             adapter = new GameAdapter(Activity);
             list.Adapter = adapter;

@@ -96,7 +96,8 @@ namespace AndroidStandIn
                 case "push":
                     {
                         var data = new Bundle();
-                        foreach (var kv in a) { int i = kv.IndexOf('='); if (i > 0) data.PutString(kv.Substring(0, i), kv.Substring(i + 1)); }
+                        string key = null; // a word without '=' goes on with the value before it: text=Max: Hallo
+                        foreach (var kv in a) { int i = kv.IndexOf('='); if (i > 0) data.PutString(key = kv.Substring(0, i), kv.Substring(i + 1)); else if (key != null) data.PutString(key, data.GetString(key) + " " + kv); }
                         return Push(data);
                     }
                 case "notification":
@@ -221,7 +222,7 @@ namespace AndroidStandIn
                 if (barLine != "") sb.AppendLine(barLine);
                 if (top.content != null) Render(sb, top.content, "");
             }
-            foreach (var d in ShowingDialogs)
+            foreach (var d in ShowingDialogs.Where(x => DialogOwner(x) is var o && (o == null || o == top)))
             {
                 var f = d as DialogFragment;
                 var dlg = d as Dialog ?? f?.Dialog;

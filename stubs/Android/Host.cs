@@ -100,7 +100,7 @@ namespace AndroidStandIn
         public Activity CurrentActivity { get { lock (stack) return stack.Count == 0 ? null : stack[stack.Count - 1]; } }
         public bool Finished { get { lock (stack) return launched && stack.Count == 0; } }
         bool launched;
-        public object ShowingDialog { get { lock (dialogs) return dialogs.Count == 0 ? null : dialogs[dialogs.Count - 1]; } }
+        public object ShowingDialog { get { var top = CurrentActivity; lock (dialogs) return dialogs.LastOrDefault(d => DialogOwner(d) is var o && (o == null || o == top)); } }
         public List<Notification> Notifications { get; } = new List<Notification>();
         public List<string> Sounds { get; } = new List<string>();
         public List<string> Interstitials { get; } = new List<string>();

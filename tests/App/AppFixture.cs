@@ -1,11 +1,15 @@
 // Starts the app on the Android stand-in against one game server stand-in; helpers to drive it.
 using System;
 using System.IO;
+using System.Threading.Tasks;
 using System.Text.Json;
 using Android.OS;
 using AndroidInterface;
 using AndroidStandIn;
 using GameServer;
+using SharedCodeBase.Auth;
+using SharedCodeBase.Model;
+using SharedCodeBase.Web;
 using Xunit;
 
 namespace GamesMedia.Tests.App
@@ -51,6 +55,25 @@ namespace GamesMedia.Tests.App
 			Do("tap login_register", "type register_email " + name + "@example.org", "type register_name " + name,
 				"type register_password " + password, "type register_repeat " + password, "type register_plz 80331");
 			return Do("tap register_button");
+		}
+
+		/// <summary>Registers another player, runs calls as him and gives the app its session back.</summary>
+		public static T AsOther<T>(Func<User, Task<T>> calls)
+		{
+			var a = Authentication.Instance;
+			var saved = (a.userId, a.authToken, a.email, a.plz, a.authSite);
+			try
+			{
+				return Task.Run(async () =>
+				{
+					string name = NewName();
+					return await calls(await AuthenticationClient.register(name + "@example.org", name, "geheim", "80331"));
+				}).GetAwaiter().GetResult();
+			}
+			finally
+			{
+				(a.userId, a.authToken, a.email, a.plz, a.authSite) = saved;
+			}
 		}
 
 		public static string NewName() => "n" + Guid.NewGuid().ToString("N").Substring(0, 7);
