@@ -96,7 +96,7 @@ namespace AndroidInterface
                     if (name != null)
                         saveUsernameAndPassword(name, password);
                     hideProgressDialog();
-                    afterLogin(name != null);
+                    afterLogin((MainActivity)Activity, name != null);
                 }
                 catch (ClientException e)
                 {
@@ -118,9 +118,8 @@ namespace AndroidInterface
         /// Registers for pushes, sends the IMEI after a partner login and the position, then opens the page named
         /// by the launching intent (a tapped notification), by default the overview.
         /// </summary>
-        private void afterLogin(bool partner)
+        public static void afterLogin(MainActivity main, bool partner)
         {
-            MainActivity main = (MainActivity)Activity;
             main.StartService(new Intent(main, typeof(DroidSource.GcmRegistrationIntentService)));
             if (partner)
                 SendImei(main);

@@ -8,7 +8,8 @@ using SharedCodeBase.Web;
 namespace AndroidInterface
 {
     /// <summary>
-    /// New account; with ARGS_GUEST_UPGRADE the signed-in guest becomes that account.
+    /// New account, signed in as after a login; with ARGS_GUEST_UPGRADE the signed-in guest
+    /// becomes that account.
     /// </summary>
     public class RegisterFragment : BaseFragment, View.IOnClickListener
     {
@@ -55,7 +56,7 @@ namespace AndroidInterface
                         GameData.user = await AuthenticationClient.register(email, name, password, plz);
                     saveUsernameAndPassword(name, password);
                     hideProgressDialog();
-                    changeFragment((int)SideMenuActions.OVERVIEW);
+                    LoginFragment.afterLogin((MainActivity)Activity, false);
                 }
                 catch (Exception e)
                 {

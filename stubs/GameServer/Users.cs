@@ -30,7 +30,7 @@ namespace GameServer
 			case "range":
 				if (me.latitude == null)
 					return new Player[0];
-				return others.Where (p => p.latitude != null && miles (me, p) <= c.number ("range", 0));
+				return players.Where (p => p.latitude != null && miles (me, p) <= c.number ("range", 0)); // the caller too, at 0 miles
 			case "newest": return others.OrderByDescending (p => p.created);
 			case "best": return others.OrderByDescending (bestScore);
 			case "random": return others.OrderBy (p => random.Next ());

@@ -17,6 +17,11 @@ namespace GamesMedia.Tests.App
 	public class ServerFixture : IDisposable
 	{
 		public readonly StandIn server = StandIn.StartAsync().GetAwaiter().GetResult();
+		public ServerFixture()
+		{
+			BaseClient.Instance.ServerURL = server.ServerURL;
+			BaseClient.Instance.AuthServer = server.AuthServer;
+		}
 		public void Dispose() => server.Dispose();
 	}
 
