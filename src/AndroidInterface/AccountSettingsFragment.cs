@@ -159,7 +159,7 @@ namespace AndroidInterface
                         this.saveUsernameAndPassword(changes.username,changes.password);
                         BaseFragment.changeFragment((int)SideMenuActions.OVERVIEW);
 
-                        this.showErrorDialog(GetString(Resource.String.sign_up_success), GetString(Resource.String.sign_up_success_title));
+                        this.showErrorDialog(GetString(Resource.String.sign_up_success_title), GetString(Resource.String.sign_up_success));
                     }
                     this.hideProgressDialog();
                     
@@ -227,7 +227,7 @@ namespace AndroidInterface
                         saveUsernameAndPassword(changes.username, changes.password);
                         BaseFragment.changeFragment((int)SideMenuActions.OVERVIEW);
 
-                        this.showErrorDialog(GetString(Resource.String.sign_up_success), GetString(Resource.String.sign_up_success_title));
+                        this.showErrorDialog(GetString(Resource.String.sign_up_success_title), GetString(Resource.String.sign_up_success));
                     }
                 }
                 catch (ClientException c)

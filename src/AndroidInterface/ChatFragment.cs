@@ -91,8 +91,8 @@ namespace AndroidInterface
 					challengeButton.Click += (sender, e) =>
 					{
 						// In a group chat grp supplies the group id, otherwise it comes from the
-						// current game's group.
-						frag.sendChallenge(msg.user.userId, grp != null ? grp.groupId : game.group.groupId);
+						// current game's group (none when the chat was opened from a notification).
+						frag.sendChallenge(msg.user.userId, grp != null ? grp.groupId : game?.group.groupId);
 					};
 				}
 				else

@@ -45,7 +45,9 @@ namespace Android.App
         public void SetResult(Result resultCode, Intent data) { this.resultCode = resultCode; resultData = data; }
         public virtual void StartActivityForResult(Intent intent, int requestCode) => Device.Current.StartActivity(this, intent, requestCode);
         public virtual void StartActivityForResult(Type type, int requestCode) => StartActivityForResult(new Intent(this, type), requestCode);
-        public void RunOnUiThread(Action action) { if (Device.Current.OnUiThread) action(); else Device.Current.Post(action); }
+        // Posts go to the device that made this activity: dropped once it is disposed, as the process is gone.
+        readonly Device device = Device.Current;
+        public void RunOnUiThread(Action action) { if (device.OnUiThread) action(); else device.Post(action); }
         public Application Application => Device.Current?.Application;
 
         // Views: the content view, the window, the inflater.

@@ -58,11 +58,13 @@ namespace AndroidStandIn
                     }
                 case "item":
                     {
-                        if (need(2, "") != null || !int.TryParse(a[1], out int n)) return "usage: item ID N";
+                        if (need(2, "") != null || !int.TryParse(a[1], out int n)) return "usage: item ID N [VIEW]";
                         if (FindView(a[0]) is not AdapterView list) return "no visible list " + a[0];
                         var ad = list.RawAdapter;
                         if (ad == null || n < 0 || n >= ad.Count) return "no row " + n + " in " + a[0];
-                        return list.PerformItemClick(ad.GetView(n, null, list), n, ad.GetItemId(n)) ? null : a[0] + " does nothing when a row is tapped";
+                        var row = ad.GetView(n, null, list); // `item ID N VIEW` taps a view inside the row
+                        if (a.Count > 2) return Walk(row, true).FirstOrDefault(x => Name(x) == a[2]) is View v ? (v.PerformClick() ? null : a[2] + " does nothing when tapped") : "no visible view " + a[2] + " in row " + n;
+                        return list.PerformItemClick(row, n, ad.GetItemId(n)) ? null : a[0] + " does nothing when a row is tapped";
                     }
                 case "seek":
                     {

@@ -77,7 +77,9 @@ namespace Android.Support.V4.App
             added.RemoveAll(x => x.f == f);
             f.OnDestroy();
             f.OnDetach();
-            f.Activity = null; f.FragmentManager = null;
+            f.FragmentManager = null;
+            // Android commits later, so code after a Commit still finds the old fragment attached.
+            Device.Current.Post(() => { if (f.FragmentManager == null) f.Activity = null; });
         }
         static void StartF(Fragment f) { if (!f.started) { f.started = true; f.OnStart(); } }
         static void ResumeF(Fragment f) { if (!f.resumed) { f.resumed = true; f.OnResume(); } }

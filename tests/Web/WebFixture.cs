@@ -15,7 +15,7 @@ namespace GamesMedia.Tests.Web
 	public class WebFixture : IDisposable
 	{
 		readonly StandIn server;
-		readonly string home = Path.Combine(Path.GetTempPath(), "gamesmedia-tests-" + Guid.NewGuid().ToString("N"));
+		readonly string home = Path.Combine(Path.GetTempPath(), "gamesmedia-tests-" + Guid.NewGuid().ToString("N")); // kept: the stored values keep their path
 
 		public WebFixture()
 		{
@@ -30,7 +30,6 @@ namespace GamesMedia.Tests.Web
 		public void Dispose()
 		{
 			server.Dispose();
-			Directory.Delete(home, true);
 		}
 	}
 

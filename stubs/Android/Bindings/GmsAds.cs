@@ -1,5 +1,4 @@
 // Stands in for Google Play services Ads (Android.Gms.Ads interstitials): a plain ads service whose loads complete at once.
-using System.Collections.Generic;
 using Android.Content;
 using Xamarin.Bindings;
 
@@ -33,8 +32,8 @@ namespace Android.Gms.Ads
         {
             if (!IsLoaded) return;
             IsLoaded = false;
-            List<string> shown = AndroidStandIn.Device.Current?.Interstitials;
-            if (shown != null) lock (shown) shown.Add(AdUnitId);
+            var d = AndroidStandIn.Device.Current;
+            if (d != null) { lock (d.Interstitials) d.Interstitials.Add(AdUnitId); lock (d.Opened) d.Opened.Add("an interstitial ad " + AdUnitId); }
             StandIn.Post(() => { AdListener?.OnAdOpened(); AdListener?.OnAdClosed(); });
         }
     }

@@ -1,0 +1,46 @@
+// [question]: drafting a question, choosing its category, submitting it.
+using System.Collections;
+using System.Linq;
+using System.Reflection;
+using GameServer;
+using SharedCodeBase.Auth;
+using Xunit;
+
+namespace GamesMedia.Tests.App
+{
+	[Collection("app")]
+	public class QuestionTests
+	{
+		readonly ServerFixture f;
+		public QuestionTests(ServerFixture f) { this.f = f; }
+
+		const string Kept = "[draft_question] \"Wie hoch ist die Zugspitze?\"\n[draft_correct] \"2962 m\"\n[draft_wrong_1] \"3100 m\"\n"
+			+ "[draft_wrong_2] \"\" (Falsche Antwort 2)\n[draft_category] \"Sport\"";
+
+		[Fact]
+		public void Draft_survives_the_category_screen_and_reaches_the_server_with_its_category()
+		{
+			using var app = new App(f);
+			app.Register(App.NewName());
+			app.Do("tap Actionbar_backButton", "tap 1004", "tap settings_question",
+				"type draft_question Wie hoch ist die Zugspitze?", "type draft_correct 2962 m", "type draft_wrong_1 3100 m");
+
+			string token = Authentication.Instance.authToken;
+			Authentication.Instance.authToken = "x";
+			string screen = app.Do("tap draft_category");
+			Authentication.Instance.authToken = token;
+			Assert.Contains("list_view: (empty)", screen);
+			Assert.Contains("AUTH_INVALID_TOKEN", screen);
+
+			Assert.Contains(Kept, app.Do("dialog OK", "back", "tap draft_category", "item list_view 2"));
+			Assert.Contains(Kept, app.Do("tap draft_category", "back"));
+			screen = app.Do("tap draft_send");
+			Assert.Contains(Kept, screen);
+			Assert.Contains("GAME_INVALID_QUESTION", screen);
+
+			Assert.Contains("Deine Frage wurde eingereicht.", app.Do("dialog OK", "type draft_wrong_2 2500 m", "tap draft_send"));
+			var proposed = (IEnumerable)typeof(StandIn).GetField("proposed", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f.server);
+			Assert.Contains(proposed.Cast<object>(), q => q.ToString().Contains("category = 3, text = Wie hoch ist die Zugspitze?, correct = 2962 m"));
+		}
+	}
+}
