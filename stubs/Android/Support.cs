@@ -270,24 +270,14 @@ namespace Android.Support.V7.App
         public void Show() => shown = true;
     }
 
-    public partial class AlertDialog : Android.App.Dialog
+    /// <summary>The app-compat alert dialog: the platform one under the support name.</summary>
+    public partial class AlertDialog : Android.App.AlertDialog
     {
         internal AlertDialog(Context context) : base(context) { }
 
-        public partial class Builder : Java.Lang.Object
+        public partial class Builder : Android.App.AlertDialog.Builder
         {
-            readonly AlertDialog d;
-            public Builder(Context context) { d = new AlertDialog(context); }
-            public Builder SetTitle(string title) { d.title = title; return this; }
-            public Builder SetTitle(int titleId) => SetTitle(d.Context.GetString(titleId));
-            public Builder SetMessage(string message) { d.message = message; return this; }
-            public Builder SetMessage(int messageId) => SetMessage(d.Context.GetString(messageId));
-            public Builder SetView(View view) { d.content = view; return this; }
-            public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { d.AddButton(text, handler, ButtonPositive); return this; }
-            public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { d.AddButton(text, handler, ButtonNegative); return this; }
-            public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler) { d.items = items; d.itemsHandler = handler; return this; }
-            public AlertDialog Create() => d;
-            public AlertDialog Show() { d.Show(); return d; }
+            public Builder(Context context) : base(context) { }
         }
     }
 }
