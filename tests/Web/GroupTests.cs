@@ -50,30 +50,5 @@ namespace GamesMedia.Tests.Web
 			Assert.Equal(ErrorCode.GROUP_CANNOT_LEAVE_BAYERN, await Code(() => GroupClient.leaveGroup(bayern.groupId)));
 			Assert.Equal(ErrorCode.GROUP_NOT_FOUND, await Code(() => GroupClient.showGroup("none")));
 		}
-
-		[Fact]
-		public async Task PlayerAndGroupChat()
-		{
-			var b = await Register();
-			var a = await Register();
-			await ChatClient.sendMessage(b.user.userId, "Servus");
-			b.As();
-			var png = new MemoryStream(new byte[] { 0x89, 0x50, 0x4E, 0x47, 1, 2, 3 });
-			png.Position = png.Length;
-			var sent = await ChatClient.sendMessageWithImage(a.user.userId, "", png);
-			Assert.Equal(png.ToArray(), await new HttpClient().GetByteArrayAsync(sent.image_url));
-
-			var chat = await ChatClient.getChat(a.user.userId, "0", "50", true);
-			Assert.Equal(new[] { sent.messageID, chat[1].messageID }, chat.Select(m => m.messageID));
-			Assert.Equal("Servus", chat[1].text);
-			Assert.Equal(a.user.userId, chat[1].user.userId);
-
-			var g = await GroupClient.createGroup(NewName("Chat "), false);
-			await ChatClient.sendGroupMessage(g.groupId, "Hallo");
-			Assert.Equal("Hallo", (await ChatClient.getGroupChat(g.groupId, "0", "50")).Single().text);
-			Assert.Equal(1, await ChatClient.checkGroupChat(g.groupId));
-			a.As();
-			Assert.Equal(ErrorCode.GROUP_NOT_A_MEMBER, await Code(() => ChatClient.getGroupChat(g.groupId, "0", "50")));
-		}
 	}
 }

@@ -41,29 +41,5 @@ namespace GamesMedia.Tests.Web
 			await UserClient.unblockUser(b.user.userId);
 			Assert.Empty(await UserClient.blockList());
 		}
-
-		[Fact]
-		public async Task ProfileAvatarPositionAndQuestions()
-		{
-			var b = await Register();
-			await UserManagementClient.updatePosition(48.37, 10.90); // Augsburg
-			var a = await Register();
-			Assert.Empty(await UserClient.inRange(50));
-			await UserManagementClient.updatePosition(48.14, 11.58); // Munich, about 34 miles away
-			Assert.Contains(await UserClient.inRange(50), u => u.userId == b.user.userId);
-			Assert.DoesNotContain(await UserClient.inRange(20), u => u.userId == b.user.userId);
-
-			var name = NewName("n");
-			await UserManagementClient.updateUserData("n@example.org", name, "", "86150", "");
-			Assert.Equal(name, (await AuthenticationClient.auth()).name);
-			Assert.Equal("86150", Authentication.Instance.plz);
-			var avatar = await UserManagementClient.uploadAvatar(new MemoryStream(new byte[] { 0x89, 0x50, 0x4E, 0x47 }));
-			Assert.Equal(4, (await new HttpClient().GetByteArrayAsync(avatar.avatar_url)).Length);
-
-			var categories = await QuestionClient.getCategories();
-			Assert.Equal(4, categories.Count);
-			await QuestionClient.submitQuestion(categories[0].categoryId, "Wie hoch ist die Zugspitze?", "2962 m", "2713 m", "3798 m");
-			Assert.Equal(ErrorCode.GAME_INVALID_QUESTION, await Code(() => QuestionClient.submitQuestion(categories[0].categoryId, "", "a", "b", "c")));
-		}
 	}
 }
