@@ -115,8 +115,9 @@ namespace AndroidInterface
         }
 
         /// <summary>
-        /// Registers for pushes, sends the IMEI after a partner login and the position, then opens the page named
-        /// by the launching intent (a tapped notification), by default the overview.
+        /// After a login or registration: registers for pushes, sends the IMEI after a partner
+        /// login and the position, then opens the page named by the launching intent (a tapped
+        /// notification), by default the overview.
         /// </summary>
         public static void afterLogin(MainActivity main, bool partner)
         {
