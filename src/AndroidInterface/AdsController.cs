@@ -2,10 +2,8 @@ using Android.Gms.Ads;
 
 namespace AndroidInterface
 {
-    /// <summary>
-    /// Interstitial ads for users without premium. A loaded ad is shown unless the activity is
-    /// paused; disableAds stops all ads once premium is bought.
-    /// </summary>
+    // Interstitial ads for users without premium. A loaded ad is shown unless the activity is
+    // paused; disableAds stops all ads once premium is bought.
     public class AdsController
     {
         private const string INTERSTITIAL_AD_UNIT_ID = "YOUR_INTERSTITIAL_AD_UNIT_ID";

@@ -6,17 +6,13 @@ using Android.Graphics;
 
 namespace AndroidInterface
 {
-    /// <summary>
-    /// Downloads an image and decodes it; null when the download or the decoding fails.
-    /// </summary>
+    // Downloads an image and decodes it; null when the download or the decoding fails.
     public class AndroidImageDownloader
     {
         private static readonly HttpClient client = new HttpClient();
         private static readonly Dictionary<Uri, Bitmap> cache = new Dictionary<Uri, Bitmap>();
 
-        /// <summary>
-        /// With cache the decoded image is kept and handed out again for the same address.
-        /// </summary>
+        // With cache the decoded image is kept and handed out again for the same address.
         public async Task<Bitmap> GetImageAsync(Uri uri, bool useCache)
         {
             Bitmap bmp;

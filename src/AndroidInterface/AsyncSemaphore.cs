@@ -3,10 +3,8 @@ using System.Threading.Tasks;
 
 namespace AndroidInterface
 {
-    /// <summary>
-    /// Counting semaphore for await: WaitAsync completes at once while a count is free, otherwise
-    /// when Release hands the count on, in the order the waiters came.
-    /// </summary>
+    // Counting semaphore for await: WaitAsync completes at once while a count is free, otherwise
+    // when Release hands the count on, in the order the waiters came.
     public class AsyncSemaphore
     {
         private static readonly Task s_completed = Task.FromResult(true);

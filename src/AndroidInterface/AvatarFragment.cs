@@ -11,9 +11,7 @@ using SharedCodeBase.Web;
 
 namespace AndroidInterface
 {
-    /// <summary>
-    /// Sets the avatar from a picked photo, scaled to at most 200x200 and uploaded.
-    /// </summary>
+    // Sets the avatar from a picked photo, scaled to at most 200x200 and uploaded.
     public class AvatarFragment : BaseFragment, View.IOnClickListener
     {
         private const int PICK_IMAGE = 12345;
@@ -51,10 +49,8 @@ namespace AndroidInterface
             return imageUri;
         }
 
-        /// <summary>
-        /// attempt 0 is the pick itself: without the storage permission it is asked for (request
-        /// 14) and MainActivity calls again with attempt 1 once it is granted.
-        /// </summary>
+        // attempt 0 is the pick itself: without the storage permission it is asked for (request
+        // 14) and MainActivity calls again with attempt 1 once it is granted.
         public async void handlePhotoSelectionResult(Android.Net.Uri uri, int attempt)
         {
             imageUri = uri;

@@ -8,10 +8,8 @@ using SharedCodeBase.Model;
 
 namespace AndroidInterface
 {
-    /// <summary>
-    /// A user's avatar: the image at the user's avatar_url, downloaded once per address into
-    /// images, or the placeholder.
-    /// </summary>
+    // A user's avatar: the image at the user's avatar_url, downloaded once per address into
+    // images, or the placeholder.
     public class AvatarView : ImageView
     {
         public static Dictionary<string, Bitmap> images = new Dictionary<string, Bitmap>();

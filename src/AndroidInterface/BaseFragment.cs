@@ -9,10 +9,8 @@ using SharedCodeBase.Web;
 
 namespace AndroidInterface
 {
-    /// <summary>
-    /// Base of every screen: navigation through MainActivity, dialogs, and the server actions
-    /// that several screens share.
-    /// </summary>
+    // Base of every screen: navigation through MainActivity, dialogs, and the server actions
+    // that several screens share.
     public class BaseFragment : Android.Support.V4.App.Fragment
     {
         public static MainActivity activity;
@@ -36,10 +34,8 @@ namespace AndroidInterface
             activity.changeFragment(fragment_id, args);
         }
 
-        /// <summary>
-        /// Sends the device id to the partner service; without the phone state permission it is
-        /// asked for first (request 13), and MainActivity calls this again once it is granted.
-        /// </summary>
+        // Sends the device id to the partner service; without the phone state permission it is
+        // asked for first (request 13), and MainActivity calls this again once it is granted.
         public static async void SendImei(Activity a)
         {
             if (!DroidSource.Permission.checkPermission(a, Android.Manifest.Permission.ReadPhoneState, 13))
@@ -55,10 +51,8 @@ namespace AndroidInterface
             }
         }
 
-        /// <summary>
-        /// Hardware back. Returns true when the screen handled it; false lets MainActivity ask
-        /// whether to exit.
-        /// </summary>
+        // Hardware back. Returns true when the screen handled it; false lets MainActivity ask
+        // whether to exit.
         public virtual bool onBack()
         {
             return false;
@@ -109,9 +103,7 @@ namespace AndroidInterface
             activity.showDialog(fragment);
         }
 
-        /// <summary>
-        /// Kept so that the login screen can fill its fields next time.
-        /// </summary>
+        // Kept so that the login screen can fill its fields next time.
         public void saveUsernameAndPassword(string username, string password)
         {
             PreferenceManager.GetDefaultSharedPreferences(activity).Edit()
@@ -125,10 +117,8 @@ namespace AndroidInterface
             return activity.isPremiumVersion();
         }
 
-        /// <summary>
-        /// Challenges the user to a game in the given group; says so in a dialog or shows the
-        /// server's error.
-        /// </summary>
+        // Challenges the user to a game in the given group; says so in a dialog or shows the
+        // server's error.
         public async void sendChallenge(string userId, string groupId)
         {
             showProgressDialog();
@@ -148,10 +138,8 @@ namespace AndroidInterface
             hideProgressDialog();
         }
 
-        /// <summary>
-        /// Challenges the user in the group both share: one group at once, several through a
-        /// choice, none with an error.
-        /// </summary>
+        // Challenges the user in the group both share: one group at once, several through a
+        // choice, none with an error.
         public async void getCommonGroups(User user, object source)
         {
             List<Group> groups;
@@ -185,9 +173,7 @@ namespace AndroidInterface
             }
         }
 
-        /// <summary>
-        /// Opens screen 23 when the server says the user is no longer a member of the group.
-        /// </summary>
+        // Opens screen 23 when the server says the user is no longer a member of the group.
         public void checkIfDeletedFromGroup(ClientException e)
         {
             if (e.errorCode == ErrorCode.GROUP_NOT_A_MEMBER)

@@ -4,9 +4,7 @@ using Android.Widget;
 
 namespace AndroidInterface
 {
-    /// <summary>
-    /// Says that the user is no longer a member of the group; back leads to the groups.
-    /// </summary>
+    // Says that the user is no longer a member of the group; back leads to the groups.
     public class DeleteFromGroupFragment : BaseFragment
     {
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

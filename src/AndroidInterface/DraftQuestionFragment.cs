@@ -6,10 +6,8 @@ using SharedCodeBase.Web;
 
 namespace AndroidInterface
 {
-    /// <summary>
-    /// Drafting a question for the quiz: the question, the right answer, two wrong ones and a
-    /// category chosen on screen 18, which hands the draft back in the arguments.
-    /// </summary>
+    // Drafting a question for the quiz: the question, the right answer, two wrong ones and a
+    // category chosen on screen 18, which hands the draft back in the arguments.
     public class DraftQuestionFragment : BaseFragment, View.IOnClickListener
     {
         private static string categoryId;

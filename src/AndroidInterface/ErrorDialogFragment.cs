@@ -3,9 +3,7 @@ using Android.OS;
 
 namespace AndroidInterface
 {
-    /// <summary>
-    /// A message with a title and an OK button.
-    /// </summary>
+    // A message with a title and an OK button.
     public class ErrorDialogFragment : Android.Support.V4.App.DialogFragment
     {
         private string title;

@@ -5,9 +5,7 @@ using Newtonsoft.Json;
 
 namespace AndroidInterface
 {
-    /// <summary>
-    /// Games that a push reported as finished, kept until the overview has shown them.
-    /// </summary>
+    // Games that a push reported as finished, kept until the overview has shown them.
     public class FinishedGames
     {
         private const string KEY = "finished_games";
@@ -40,9 +38,7 @@ namespace AndroidInterface
             }
         }
 
-        /// <summary>
-        /// The status texts of all entries, which are removed.
-        /// </summary>
+        // The status texts of all entries, which are removed.
         public List<string> takeAll()
         {
             lock (typeof(FinishedGames))

@@ -2,10 +2,8 @@ using SharedCodeBase.Model;
 
 namespace AndroidInterface
 {
-    /// <summary>
-    /// App-wide state. m_lock serialises server work (MainActivity.Start holds it until the server
-    /// settings are known); avatar_lock serialises image downloads.
-    /// </summary>
+    // App-wide state. m_lock serialises server work (MainActivity.Start holds it until the server
+    // settings are known); avatar_lock serialises image downloads.
     public static class GameData
     {
         public const string PREMIUM = "premium";
@@ -13,18 +11,14 @@ namespace AndroidInterface
         public static readonly AsyncLock m_lock = new AsyncLock();
         public static readonly AsyncLock avatar_lock = new AsyncLock();
 
-        /// <summary>
-        /// The signed-in user; the same object as User.me().
-        /// </summary>
+        // The signed-in user; the same object as User.me().
         public static User user
         {
             get { return User.me(); }
             set { User.setMe(value); }
         }
 
-        /// <summary>
-        /// The side menu entry (SideMenuFragment.ID_ constant) that is highlighted.
-        /// </summary>
+        // The side menu entry (SideMenuFragment.ID_ constant) that is highlighted.
         public static int currentMenu = SideMenuFragment.ID_OVERVIEW;
 
         public static bool memberOf(Group group)

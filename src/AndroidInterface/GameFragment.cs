@@ -9,10 +9,8 @@ using SharedCodeBase.Web;
 
 namespace AndroidInterface
 {
-    /// <summary>
-    /// A practice round: each question with its answers as buttons; the last answer opens the
-    /// training overview.
-    /// </summary>
+    // A practice round: each question with its answers as buttons; the last answer opens the
+    // training overview.
     public class GameFragment : BaseFragment, View.IOnClickListener
     {
         private static SingleInfo single;

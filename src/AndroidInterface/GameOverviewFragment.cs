@@ -5,10 +5,8 @@ using SharedCodeBase.Model;
 
 namespace AndroidInterface
 {
-    /// <summary>
-    /// One game: the opponent, the state and the score; the action bar's right button opens the
-    /// chat with the opponent.
-    /// </summary>
+    // One game: the opponent, the state and the score; the action bar's right button opens the
+    // chat with the opponent.
     public class GameOverviewFragment : BaseFragment
     {
         public static Game game;

@@ -3,10 +3,8 @@ using Android.Preferences;
 
 namespace AndroidInterface
 {
-    /// <summary>
-    /// The nearby-players search range in miles (5 to 200) and whether the position may be used,
-    /// both kept across starts.
-    /// </summary>
+    // The nearby-players search range in miles (5 to 200) and whether the position may be used,
+    // both kept across starts.
     public class GeoPositionSettings
     {
         public const int MIN_RANGE = 5;

@@ -7,9 +7,7 @@ using SharedCodeBase.Web;
 
 namespace AndroidInterface
 {
-    /// <summary>
-    /// Creates a group (create) or edits gEdit; saving opens the group's detail.
-    /// </summary>
+    // Creates a group (create) or edits gEdit; saving opens the group's detail.
     public class GroupModifyFragment : BaseFragment, View.IOnClickListener
     {
         public static bool create;

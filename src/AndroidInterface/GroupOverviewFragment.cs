@@ -8,10 +8,8 @@ using SharedCodeBase.Web;
 
 namespace AndroidInterface
 {
-    /// <summary>
-    /// My groups and my open invitations. A group opens its detail; an invitation is accepted;
-    /// the add button creates a group.
-    /// </summary>
+    // My groups and my open invitations. A group opens its detail; an invitation is accepted;
+    // the add button creates a group.
     public class GroupOverviewFragment : BaseFragment, View.IOnClickListener
     {
         private ArrayAdapter<Group> groups;

@@ -4,10 +4,8 @@ using Android.Widget;
 
 namespace AndroidInterface
 {
-    /// <summary>
-    /// Asks for one text. OK reports onFragmentClick((int)type, text) to the activity, so the type
-    /// is the action the activity acts on.
-    /// </summary>
+    // Asks for one text. OK reports onFragmentClick((int)type, text) to the activity, so the type
+    // is the action the activity acts on.
     public class InputDialogFragment : Android.Support.V4.App.DialogFragment
     {
         public enum InputType

@@ -1,9 +1,7 @@
 namespace AndroidInterface
 {
-    /// <summary>
-    /// Side menu entries as MainActivity.onFragmentClick receives them: each value equals the
-    /// SideMenuFragment.ID_ constant of its entry, since the side menu sends the clicked view's id.
-    /// </summary>
+    // Side menu entries as MainActivity.onFragmentClick receives them: each value equals the
+    // SideMenuFragment.ID_ constant of its entry, since the side menu sends the clicked view's id.
     public static class LANG
     {
         public const int EX_OVERVIEW = SideMenuFragment.ID_OVERVIEW;

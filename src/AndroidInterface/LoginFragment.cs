@@ -9,10 +9,8 @@ using SharedCodeBase.Web;
 
 namespace AndroidInterface
 {
-    /// <summary>
-    /// Start screen: partner login with name and password, guest, Facebook, registration and
-    /// password reset. After a login the page the launching intent names opens.
-    /// </summary>
+    // Start screen: partner login with name and password, guest, Facebook, registration and
+    // password reset. After a login the page the launching intent names opens.
     public class LoginFragment : BaseFragment, View.IOnClickListener
     {
         private EditText nameEditText;
@@ -81,10 +79,8 @@ namespace AndroidInterface
             }
         }
 
-        /// <summary>
-        /// Runs one login call; name and password are saved when given. A Facebook login whose
-        /// account has no nickname yet asks for one (onFragmentClick action 1).
-        /// </summary>
+        // Runs one login call; name and password are saved when given. A Facebook login whose
+        // account has no nickname yet asks for one (onFragmentClick action 1).
         private async void beginLogin(Func<System.Threading.Tasks.Task<User>> loginCall, string name, string password)
         {
             using (await GameData.m_lock.LockAsync())
@@ -114,11 +110,9 @@ namespace AndroidInterface
             }
         }
 
-        /// <summary>
-        /// After a login or registration: registers for pushes, sends the IMEI after a partner
-        /// login and the position, then opens the page named by the launching intent (a tapped
-        /// notification), by default the overview.
-        /// </summary>
+        // After a login or registration: registers for pushes, sends the IMEI after a partner
+        // login and the position, then opens the page named by the launching intent (a tapped
+        // notification), by default the overview.
         public static void afterLogin(MainActivity main, bool partner)
         {
             main.StartService(new Intent(main, typeof(DroidSource.GcmRegistrationIntentService)));

@@ -6,10 +6,8 @@ using SharedCodeBase.Web;
 
 namespace AndroidInterface
 {
-    /// <summary>
-    /// Logs out: unregisters the push token kept by the GCM registration, ends the Facebook
-    /// session and returns to the login screen.
-    /// </summary>
+    // Logs out: unregisters the push token kept by the GCM registration, ends the Facebook
+    // session and returns to the login screen.
     public class LogoutFragment : BaseFragment, View.IOnClickListener
     {
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

@@ -10,10 +10,8 @@ using Xamarin.Facebook;
 
 namespace AndroidInterface
 {
-    /// <summary>
-    /// Game selection: training, nearby players, the terms, and Facebook friends who play (a
-    /// friend is challenged through a common group).
-    /// </summary>
+    // Game selection: training, nearby players, the terms, and Facebook friends who play (a
+    // friend is challenged through a common group).
     public class NewGameFragment : BaseFragment, View.IOnClickListener, GraphRequest.IGraphJSONObjectCallback, GraphRequest.IGraphJSONArrayCallback
     {
         private UserAdapter friends;
@@ -54,9 +52,7 @@ namespace AndroidInterface
             }
         }
 
-        /// <summary>
-        /// Asks Facebook for the profile and keeps its id, then lists the friends.
-        /// </summary>
+        // Asks Facebook for the profile and keeps its id, then lists the friends.
         public void makeMeRequest()
         {
             GraphRequest.NewMeRequest(AccessToken.CurrentAccessToken, this).ExecuteAsync();

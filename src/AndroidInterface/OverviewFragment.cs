@@ -9,10 +9,8 @@ using SharedCodeBase.Web;
 
 namespace AndroidInterface
 {
-    /// <summary>
-    /// The user's games; the action bar's right button reloads them. Tapping a game opens its
-    /// overview (screen 21); the new-game button opens the game selection.
-    /// </summary>
+    // The user's games; the action bar's right button reloads them. Tapping a game opens its
+    // overview (screen 21); the new-game button opens the game selection.
     public class OverviewFragment : BaseFragment, AdapterView.IOnItemClickListener
     {
         private GameAdapter adapter;
@@ -71,9 +69,7 @@ namespace AndroidInterface
             }
         }
 
-        /// <summary>
-        /// Each game finished by a push is shown once.
-        /// </summary>
+        // Each game finished by a push is shown once.
         public void showGameFinishedPopups()
         {
             foreach (string status in new FinishedGames(Activity).takeAll())

@@ -8,10 +8,8 @@ using SharedCodeBase.Web;
 
 namespace AndroidInterface
 {
-    /// <summary>
-    /// Sends the device's position to the server while the location permission (request 15) is
-    /// granted and the setting is on, so that other players can find this one nearby.
-    /// </summary>
+    // Sends the device's position to the server while the location permission (request 15) is
+    // granted and the setting is on, so that other players can find this one nearby.
     public class Position : Java.Lang.Object, ILocationListener
     {
         public static readonly Position Instance = new Position();

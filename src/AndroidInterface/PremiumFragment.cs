@@ -3,9 +3,7 @@ using Android.Views;
 
 namespace AndroidInterface
 {
-    /// <summary>
-    /// Offers premium; the buy button starts the shop's purchase flow.
-    /// </summary>
+    // Offers premium; the buy button starts the shop's purchase flow.
     public class PremiumFragment : BaseFragment, View.IOnClickListener
     {
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

@@ -8,9 +8,7 @@ using SharedCodeBase.Web;
 
 namespace AndroidInterface
 {
-    /// <summary>
-    /// Redeems a promo code; a code the server accepts unlocks premium on this device.
-    /// </summary>
+    // Redeems a promo code; a code the server accepts unlocks premium on this device.
     public class PromocodeFragment : BaseFragment, View.IOnClickListener
     {
         private const string KEY = "promo_code_activated";

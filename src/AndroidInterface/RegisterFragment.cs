@@ -7,10 +7,8 @@ using SharedCodeBase.Web;
 
 namespace AndroidInterface
 {
-    /// <summary>
-    /// New account, signed in as after a login; with ARGS_GUEST_UPGRADE the signed-in guest
-    /// becomes that account.
-    /// </summary>
+    // New account, signed in as after a login; with ARGS_GUEST_UPGRADE the signed-in guest
+    // becomes that account.
     public class RegisterFragment : BaseFragment, View.IOnClickListener
     {
         public const string ARGS_GUEST_UPGRADE = "ARGS_GUEST_UPGRADE";

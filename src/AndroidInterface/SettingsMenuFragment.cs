@@ -3,10 +3,8 @@ using Android.Views;
 
 namespace AndroidInterface
 {
-    /// <summary>
-    /// The screens reached only from the settings: account, premium, promo code, submitting a
-    /// question and logout.
-    /// </summary>
+    // The screens reached only from the settings: account, premium, promo code, submitting a
+    // question and logout.
     public class SettingsMenuFragment : BaseFragment, View.IOnClickListener
     {
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

@@ -1,10 +1,8 @@
 namespace AndroidInterface
 {
-    /// <summary>
-    /// Screen ids for MainActivity.changeFragment. Callers also pass raw numbers: 8 (groups), 10
-    /// (group detail), 20 (overview), 24 (premium) and 26 (imprint) land on the named cases; 17-19
-    /// and 21-28 are screens without a name of their own, so no other member may take them.
-    /// </summary>
+    // Screen ids for MainActivity.changeFragment. Callers also pass raw numbers: 8 (groups), 10
+    // (group detail), 20 (overview), 24 (premium) and 26 (imprint) land on the named cases; 17-19
+    // and 21-28 are screens without a name of their own, so no other member may take them.
     public enum SideMenuActions
     {
         LOGIN = 0,

@@ -4,10 +4,8 @@ using Android.OS;
 
 namespace AndroidInterface
 {
-    /// <summary>
-    /// The launcher entry: starts MainActivity, handing on the extras it was started with, and
-    /// leaves the back stack.
-    /// </summary>
+    // The launcher entry: starts MainActivity, handing on the extras it was started with, and
+    // leaves the back stack.
     [Activity(MainLauncher = true, NoHistory = true, Icon = "@drawable/ic_launcher")]
     public class StarterActivity : Activity
     {

@@ -5,9 +5,7 @@ using SharedCodeBase.Model;
 
 namespace AndroidInterface
 {
-    /// <summary>
-    /// A list of users (group members too) by name.
-    /// </summary>
+    // A list of users (group members too) by name.
     public class UserAdapter : ArrayAdapter<User>
     {
         public UserAdapter(Context context, int resource) : base(context, resource) { }

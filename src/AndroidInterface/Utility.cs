@@ -10,10 +10,8 @@ namespace AndroidInterface
 {
     public static class Utility
     {
-        /// <summary>
-        /// Replaces one of Typeface's static default faces (e.g. "MONOSPACE") with a font from the
-        /// assets. Without that font asset the default face stays.
-        /// </summary>
+        // Replaces one of Typeface's static default faces (e.g. "MONOSPACE") with a font from the
+        // assets. Without that font asset the default face stays.
         public static void setDefaultFont(Context context, string staticTypefaceFieldName, string fontAssetName)
         {
             try

@@ -6,10 +6,8 @@ namespace DroidSource
 {
     public static class Permission
     {
-        /// <summary>
-        /// True when the permission is held; otherwise asks for it and returns false. The answer
-        /// arrives in the activity's OnRequestPermissionsResult with this request code.
-        /// </summary>
+        // True when the permission is held; otherwise asks for it and returns false. The answer
+        // arrives in the activity's OnRequestPermissionsResult with this request code.
         public static bool checkPermission(Activity activity, string permission, int requestCode)
         {
             if (ContextCompat.CheckSelfPermission(activity, permission) == Android.Content.PM.Permission.Granted)

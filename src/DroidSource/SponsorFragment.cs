@@ -1,8 +1,6 @@
 namespace DroidSource
 {
-    /// <summary>
-    /// The sponsor screen, one instance per run; showed marks that it was shown in this run.
-    /// </summary>
+    // The sponsor screen, one instance per run; showed marks that it was shown in this run.
     public class SponsorFragment : Android.Support.V4.App.Fragment
     {
         private static SponsorFragment instance;

@@ -1,150 +1,258 @@
-// Stands in for Android.Content.PM (package info), Android.OS.Build, Android.Util.Log, Android.Preferences, Android.Media, Android.Telephony and Android.Webkit as the app calls them.
+// Stands in for the smaller namespaces the app calls: Content.PM, Manifest, Text, Util, InputMethods, Preferences, Media, Telephony, Webkit, Drawables, Java.IO, Org.Json, Support v4/v7 parts.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
+using System.Text.RegularExpressions;
+using Android.App;
 using Android.Content;
+using Android.Content.PM;
+using Android.Graphics;
+using Android.Views;
 using AndroidStandIn;
+
+namespace Android
+{
+	public static class Manifest
+	{
+		public static class Permission
+		{
+			public const string ReadExternalStorage = "android.permission.READ_EXTERNAL_STORAGE", AccessFineLocation = "android.permission.ACCESS_FINE_LOCATION", ReadPhoneState = "android.permission.READ_PHONE_STATE";
+		}
+	}
+}
 
 namespace Android.Content.PM
 {
-    public partial class PackageManager : Java.Lang.Object
-    {
-        public PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags) => new PackageInfo { VersionCode = Device.Current.VersionCode };
-    }
-    public partial class PackageInfo : Java.Lang.Object
-    {
-        public int VersionCode { get; set; }
-    }
+	public enum Permission { Granted = 0, Denied = -1 }
+	public enum ScreenOrientation { Portrait = 1 }
+	[Flags] public enum PackageInfoFlags { }
+	public class PackageManager : Java.Lang.Object
+	{
+		public PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags) => new() { VersionCode = Device.Current.VersionCode };
+	}
+	public class PackageInfo : Java.Lang.Object { public int VersionCode { get; set; } }
 }
 
-namespace Android.OS
+namespace Android.Text
 {
-    public enum BuildVersionCodes { M = 23 }
-    public static partial class Build
-    {
-        public static partial class VERSION { public static BuildVersionCodes SdkInt => BuildVersionCodes.M; }
-    }
+	[Flags] public enum InputTypes { ClassText = 1, TextVariationPassword = 0x80 }
 }
 
 namespace Android.Util
 {
-    public partial interface IAttributeSet { }
-    /// <summary>Writes nothing unless ANDROID_LOG is set (then to stderr).</summary>
-    public static partial class Log
-    {
-        public static int Debug(string tag, string msg)
-        {
-            if (Environment.GetEnvironmentVariable("ANDROID_LOG") != null) Console.Error.WriteLine("D/" + tag + ": " + msg);
-            return 0;
-        }
-    }
+	public enum ComplexUnitType { Px = 0 }
+	public interface IAttributeSet { }
+	public class DisplayMetrics : Java.Lang.Object
+	{
+		public float Density { get; set; } = 2f;
+		public int DensityDpi { get; set; } = 320;
+		public int WidthPixels { get; set; } = 720;
+		public int HeightPixels { get; set; } = 1280;
+	}
+	// Writes nothing unless ANDROID_LOG is set (then to stderr).
+	public static class Log
+	{
+		public static int Debug(string tag, string msg)
+		{
+			if (Environment.GetEnvironmentVariable("ANDROID_LOG") != null) Console.Error.WriteLine("D/" + tag + ": " + msg);
+			return 0;
+		}
+	}
+}
+
+namespace Android.Views.InputMethods
+{
+	public enum ImeAction { Send = 4 }
+	[Flags] public enum ShowFlags { Implicit = 1 }
+	[Flags] public enum HideSoftInputFlags { None = 0 }
+	// The soft keyboard: nothing to show or hide here.
+	public class InputMethodManager : Java.Lang.Object
+	{
+		public bool ShowSoftInput(View view, ShowFlags flags) => true;
+		public bool HideSoftInputFromWindow(Android.OS.IBinder windowToken, HideSoftInputFlags flags) => true;
+	}
 }
 
 namespace Android.Preferences
 {
-    public static partial class PreferenceManager
-    {
-        public static ISharedPreferences GetDefaultSharedPreferences(Context context) => Device.Current.Preferences(Device.Current.PackageName + "_preferences");
-    }
-}
-
-namespace AndroidStandIn
-{
-    /// <summary>Shared preferences kept as dataDir/shared_prefs/NAME.json.</summary>
-    sealed class SharedPreferences : Java.Lang.Object, ISharedPreferences
-    {
-        readonly string file;
-        readonly Dictionary<string, JsonElement> map = new Dictionary<string, JsonElement>();
-        public SharedPreferences(string file)
-        {
-            this.file = file;
-            if (File.Exists(file))
-                foreach (var p in JsonDocument.Parse(File.ReadAllText(file)).RootElement.EnumerateObject()) map[p.Name] = p.Value.Clone();
-        }
-        T Get<T>(string key, T def, Func<JsonElement, T> f) { lock (map) return map.TryGetValue(key, out var v) ? f(v) : def; }
-        public string GetString(string key, string defValue) => Get(key, defValue, v => v.ValueKind == JsonValueKind.Null ? null : v.GetString());
-        public int GetInt(string key, int defValue) => Get(key, defValue, v => v.GetInt32());
-        public bool GetBoolean(string key, bool defValue) => Get(key, defValue, v => v.GetBoolean());
-        public ISharedPreferencesEditor Edit() => new Editor(this);
-
-        sealed class Editor : Java.Lang.Object, ISharedPreferencesEditor
-        {
-            readonly SharedPreferences p;
-            readonly List<Action<Dictionary<string, JsonElement>>> ops = new List<Action<Dictionary<string, JsonElement>>>();
-            public Editor(SharedPreferences p) { this.p = p; }
-            ISharedPreferencesEditor Put(string key, object value) { var e = JsonSerializer.SerializeToElement(value); ops.Add(m => m[key] = e); return this; }
-            public ISharedPreferencesEditor PutString(string key, string value) => Put(key, value);
-            public ISharedPreferencesEditor PutInt(string key, int value) => Put(key, value);
-            public ISharedPreferencesEditor PutBoolean(string key, bool value) => Put(key, value);
-            public ISharedPreferencesEditor Remove(string key) { ops.Add(m => m.Remove(key)); return this; }
-            public ISharedPreferencesEditor Clear() { ops.Insert(0, m => m.Clear()); return this; }
-            public bool Commit()
-            {
-                lock (p.map)
-                {
-                    foreach (var op in ops) op(p.map);
-                    ops.Clear();
-                    Directory.CreateDirectory(Path.GetDirectoryName(p.file));
-                    File.WriteAllText(p.file, JsonSerializer.Serialize(p.map));
-                }
-                return true;
-            }
-            public void Apply() => Commit();
-        }
-    }
+	public static class PreferenceManager
+	{
+		public static ISharedPreferences GetDefaultSharedPreferences(Context context) => Device.Current.Preferences(Device.Current.PackageName + "_preferences");
+	}
 }
 
 namespace Android.Media
 {
-    /// <summary>Plays nothing: Start records the raw resource's name in Device.Sounds.</summary>
-    public partial class MediaPlayer : Java.Lang.Object
-    {
-        readonly string name;
-        MediaPlayer(string name) { this.name = name; }
-        public static MediaPlayer Create(Context context, int resid)
-        {
-            var n = Device.Current.Res.Name(resid);
-            return n.kind == "Raw" ? new MediaPlayer(n.name) : null;
-        }
-        public void Start() { lock (Device.Current.Sounds) Device.Current.Sounds.Add(name); }
-        public void Stop() { }
-    }
+	// Plays nothing: Start records the raw resource's name in Device.Sounds.
+	public class MediaPlayer(string name) : Java.Lang.Object
+	{
+		public static MediaPlayer Create(Context context, int resid) => Device.Current.Res.Name(resid) is ("Raw", var n) ? new MediaPlayer(n) : null;
+		public void Start() { lock (Device.Current.Sounds) Device.Current.Sounds.Add(name); }
+		public void Stop() { }
+	}
+	public static class ThumbnailUtils
+	{
+		public static Android.Graphics.Bitmap ExtractThumbnail(Android.Graphics.Bitmap source, int width, int height) => source == null ? null : new(width, height);
+	}
 }
 
 namespace Android.Telephony
 {
-    public partial class TelephonyManager : Java.Lang.Object
-    {
-        public string DeviceId => null;
-    }
+	public class TelephonyManager : Java.Lang.Object { public string DeviceId => null; }
 }
 
 namespace Android.Webkit
 {
-    /// <summary>Loads file:///android_asset/X from the app's embedded assets; the console shows the page's title or first text.</summary>
-    public partial class WebView : Android.Views.View
-    {
-        public WebView(Context context) : base(context) { }
-        public WebView(Context context, Android.Util.IAttributeSet attrs) : base(context, attrs) { }
-        internal string Url;
-        internal string page;
-        public void LoadUrl(string url)
-        {
-            Url = url; page = null;
-            const string asset = "file:///android_asset/";
-            if (!url.StartsWith(asset)) return;
-            using var s = Device.Current.App.GetManifestResourceStream("Assets/" + url.Substring(asset.Length));
-            if (s != null) page = new StreamReader(s).ReadToEnd();
-        }
-        internal override string Show()
-        {
-            if (page == null) return Url;
-            var m = System.Text.RegularExpressions.Regex.Match(page, "<title>(.*?)</title>", System.Text.RegularExpressions.RegexOptions.Singleline | System.Text.RegularExpressions.RegexOptions.IgnoreCase);
-            var text = m.Success ? m.Groups[1].Value : System.Text.RegularExpressions.Regex.Replace(System.Text.RegularExpressions.Regex.Replace(page, "(?s)<(script|style|head).*?</\\1>", ""), "<[^>]+>", " ");
-            text = System.Text.RegularExpressions.Regex.Replace(System.Net.WebUtility.HtmlDecode(text), "\\s+", " ").Trim();
-            return text.Length > 80 ? text.Substring(0, 80) + "..." : text;
-        }
-    }
+	// Loads file:///android_asset/X from the app's embedded assets; the console shows the page's title (else the url).
+	public class WebView(Context context) : View(context)
+	{
+		string url, title;
+		public void LoadUrl(string url)
+		{
+			this.url = url;
+			const string asset = "file:///android_asset/";
+			using var s = url.StartsWith(asset) ? Device.Current.App.GetManifestResourceStream("Assets/" + url[asset.Length..]) : null;
+			var m = s == null ? null : Regex.Match(new StreamReader(s).ReadToEnd(), "(?si)<title>(.*?)</title>");
+			title = m?.Success == true ? Regex.Replace(System.Net.WebUtility.HtmlDecode(m.Groups[1].Value), "\\s+", " ").Trim() : null;
+		}
+		internal override string Show() => title ?? url;
+	}
+}
+
+namespace Android.Graphics.Drawables
+{
+	public class Drawable : Java.Lang.Object
+	{
+		public void SetColorFilter(Color color, PorterDuff.Mode mode) { }
+	}
+	public class ColorDrawable : Drawable { public ColorDrawable(Color color) { } }
+	public class BitmapDrawable(Bitmap bitmap) : Drawable { public Bitmap Bitmap => bitmap; }
+}
+
+namespace Android.Runtime
+{
+	public enum JniHandleOwnership { DoNotTransfer = 0 }
+}
+
+namespace Java.IO
+{
+	public class IOException(string message) : Java.Lang.Exception(message);
+}
+
+namespace Org.Json
+{
+	public class JSONException(string message) : Java.Lang.Exception(message);
+
+	// org.json.JSONObject: parses a flat object; a value that is no JSON string keeps its JSON text.
+	public class JSONObject : Java.Lang.Object
+	{
+		readonly Dictionary<string, object> map = new();
+		public JSONObject() { }
+		public JSONObject(string json)
+		{
+			JsonDocument doc;
+			try { doc = JsonDocument.Parse(json); } catch (JsonException e) { throw new JSONException(e.Message); }
+			if (doc.RootElement.ValueKind != JsonValueKind.Object) throw new JSONException("Value " + json + " cannot be converted to JSONObject");
+			foreach (var p in doc.RootElement.EnumerateObject())
+				map[p.Name] = p.Value.ValueKind switch { JsonValueKind.String => p.Value.GetString(), JsonValueKind.Null => null, _ => p.Value.GetRawText() };
+		}
+		public JSONObject Put(string name, Java.Lang.Object value) { map[name] = Unbox(value); return this; }
+		public string GetString(string name) => map.TryGetValue(name, out var v) && v != null ? v.ToString() : throw new JSONException("No value for " + name);
+	}
+
+	public class JSONArray : Java.Lang.Object
+	{
+		readonly List<object> items = new();
+		public int Length() => items.Count;
+		public JSONArray Put(Java.Lang.Object value) { items.Add(Unbox(value)); return this; }
+		public JSONObject GetJSONObject(int index) => index >= 0 && index < items.Count && items[index] is JSONObject o ? o : throw new JSONException("Value at " + index + " is not a JSONObject");
+	}
+}
+
+namespace Android.Support.V4.Content
+{
+	public static class ContextCompat
+	{
+		public static Permission CheckSelfPermission(Context context, string permission)
+		{
+			var g = Device.Current.granted;
+			lock (g) return g.Contains(permission) ? Permission.Granted : Permission.Denied;
+		}
+	}
+
+	public class LocalBroadcastManager : Java.Lang.Object
+	{
+		static readonly LocalBroadcastManager instance = new();
+		public static LocalBroadcastManager GetInstance(Context context) => instance;
+		public void RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) => Device.Current.Register(receiver, filter);
+		public void UnregisterReceiver(BroadcastReceiver receiver) => Device.Current.Unregister(receiver);
+		public bool SendBroadcast(Intent intent) => Device.Current.SendBroadcast(intent);
+	}
+}
+
+namespace Android.Support.V4.Widget
+{
+	// The content is child 0; later children are drawers, shown on the console only while open.
+	public class DrawerLayout(Context context) : ViewGroup(context)
+	{
+		public const int LockModeUnlocked = 0, LockModeLockedClosed = 1;
+		public class DrawerOpenedEventArgs : EventArgs { }
+		public class DrawerClosedEventArgs : EventArgs { }
+		public class DrawerSlideEventArgs : EventArgs { }
+		public event EventHandler<DrawerOpenedEventArgs> DrawerOpened;
+		public event EventHandler<DrawerClosedEventArgs> DrawerClosed;
+		public event EventHandler<DrawerSlideEventArgs> DrawerSlide;
+		internal readonly HashSet<View> open = new();
+		internal override LayoutParams DefaultParams() => new MarginLayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
+		public void SetDrawerLockMode(int mode) { if (mode == LockModeLockedClosed) CloseDrawers(); }
+		public bool IsDrawerOpen(View drawer) => drawer != null && open.Contains(drawer);
+		public void OpenDrawer(View drawer)
+		{
+			if (drawer == null || !open.Add(drawer)) return;
+			DrawerSlide?.Invoke(this, new());
+			DrawerOpened?.Invoke(this, new());
+		}
+		public void CloseDrawers()
+		{
+			foreach (var d in open.ToList())
+				if (open.Remove(d)) { DrawerSlide?.Invoke(this, new()); DrawerClosed?.Invoke(this, new()); }
+		}
+		internal bool IsDrawer(View child) => Children.FirstOrDefault() != child;
+	}
+}
+
+namespace Android.Support.V7.App
+{
+	public class AppCompatActivity : Android.Support.V4.App.FragmentActivity
+	{
+		ActionBar bar;
+		public ActionBar SupportActionBar => bar ??= new(this);
+		internal override View ActionBarView => bar?.shown == true && bar.showCustom ? bar.CustomView : null;
+	}
+	public class ActionBarActivity : AppCompatActivity { }
+
+	// The action bar with its custom view (the console shows the custom view's views).
+	public class ActionBar(Context context) : Java.Lang.Object
+	{
+		internal bool shown = true, showCustom;
+		public View CustomView { get; private set; }
+		public int Height => 0;
+		public void SetCustomView(int resId) => CustomView = LayoutInflater.FromContext(context).Inflate(resId, null);
+		public void SetDisplayShowCustomEnabled(bool b) => showCustom = b;
+		public void SetDisplayShowTitleEnabled(bool b) { }
+		public void SetDisplayShowHomeEnabled(bool b) { }
+		public void SetDisplayUseLogoEnabled(bool b) { }
+		public void SetBackgroundDrawable(Android.Graphics.Drawables.Drawable d) { }
+		public void Hide() => shown = false;
+		public void Show() => shown = true;
+	}
+
+	// The app-compat alert dialog: the platform one under the support name.
+	public class AlertDialog : Android.App.AlertDialog
+	{
+		AlertDialog(Context context) : base(context) { }
+		public new class Builder : Android.App.AlertDialog.Builder { public Builder(Context context) : base(context) { } }
+	}
 }

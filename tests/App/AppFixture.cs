@@ -1,88 +1,44 @@
-// Starts the app on the Android stand-in against one game server stand-in; helpers to drive it.
+// Each app test launches the app on the Android stand-in with a fresh data folder; helpers to drive it.
 using System;
 using System.IO;
-using System.Threading.Tasks;
-using System.Text.Json;
-using Android.OS;
+using System.Linq;
 using AndroidInterface;
 using AndroidStandIn;
-using GameServer;
-using SharedCodeBase.Auth;
-using SharedCodeBase.Model;
-using SharedCodeBase.Web;
 using Xunit;
+using static GamesMedia.Tests.Account;
 
-namespace GamesMedia.Tests.App
+namespace GamesMedia.Tests.App;
+
+[Collection("server")]
+public abstract class AppTest : IDisposable
 {
-	public class ServerFixture : IDisposable
+	protected Device device;
+	protected readonly string dataDir = Path.Combine(Path.GetTempPath(), "gamesmedia-app-" + Guid.NewGuid().ToString("N"));
+
+	protected AppTest() => Launch();
+	// Starts the app (again) on the same data folder.
+	protected void Launch() => device = Device.Launch(typeof(MainActivity).Assembly, dataDir);
+	public void Dispose() => device.Dispose();
+
+	// Runs console commands, failing on any the device refuses; returns the last screen.
+	protected string Do(params string[] commands)
 	{
-		public readonly StandIn server = StandIn.StartAsync().GetAwaiter().GetResult();
-		public ServerFixture()
-		{
-			BaseClient.Instance.ServerURL = server.ServerURL;
-			BaseClient.Instance.AuthServer = server.AuthServer;
-		}
-		public void Dispose() => server.Dispose();
+		string screen = null;
+		foreach (string c in commands)
+			Assert.False((screen = device.Execute(c)).StartsWith("?? "), c + ": " + screen);
+		return screen;
 	}
+	// Opens a side menu entry, then runs the commands.
+	protected string Menu(int entry, params string[] then) => Do(then.Prepend("tap " + entry).Prepend("tap Actionbar_backButton").ToArray());
+	protected string Logout() => Menu(1004, "tap settings_logout", "tap logout_button");
+	protected BaseFragment Screen => device.Run(() => MainActivity.activity.getCurrentFragment());
 
-	[CollectionDefinition("app")]
-	public class AppCollection : ICollectionFixture<ServerFixture> { }
-
-	/// <summary>One device with a fresh data folder, the app launched on it.</summary>
-	public sealed class App : IDisposable
+	// Registers a new account through the register screen, landing on the overview; returns its name.
+	protected string Register()
 	{
-		public readonly Device device;
-		public readonly string dataDir = Path.Combine(Path.GetTempPath(), "gamesmedia-app-" + Guid.NewGuid().ToString("N"));
-
-		public App(ServerFixture f, Bundle extras = null, string dir = null)
-		{
-			dataDir = dir ?? dataDir;
-			Directory.CreateDirectory(dataDir);
-			string settings = Path.Combine(dataDir, "dalriren-settings.json");
-			File.WriteAllText(settings, JsonSerializer.Serialize(new { f.server.ServerURL, f.server.AuthServer }));
-			Environment.SetEnvironmentVariable("DALRIREN_SETTINGS", settings);
-			device = Device.Launch(typeof(MainActivity).Assembly, dataDir, extras);
-		}
-
-		public string Do(params string[] commands)
-		{
-			string screen = null;
-			foreach (string c in commands)
-				screen = device.Execute(c);
-			return screen;
-		}
-
-		public BaseFragment Screen => device.Run(() => MainActivity.activity.getCurrentFragment());
-
-		/// <summary>Registers a new account through the register screen and lands on the overview.</summary>
-		public string Register(string name, string password = "geheim")
-		{
-			Do("tap login_register", "type register_email " + name + "@example.org", "type register_name " + name,
-				"type register_password " + password, "type register_repeat " + password, "type register_plz 80331");
-			return Do("tap register_button");
-		}
-
-		/// <summary>Registers another player, runs calls as him and gives the app its session back.</summary>
-		public static T AsOther<T>(Func<User, Task<T>> calls)
-		{
-			var a = Authentication.Instance;
-			var saved = (a.userId, a.authToken, a.email, a.plz, a.authSite);
-			try
-			{
-				return Task.Run(async () =>
-				{
-					string name = NewName();
-					return await calls(await AuthenticationClient.register(name + "@example.org", name, "geheim", "80331"));
-				}).GetAwaiter().GetResult();
-			}
-			finally
-			{
-				(a.userId, a.authToken, a.email, a.plz, a.authSite) = saved;
-			}
-		}
-
-		public static string NewName() => "n" + Guid.NewGuid().ToString("N").Substring(0, 7);
-
-		public void Dispose() => device.Dispose();
+		string name = NewName();
+		Do("tap login_register", "type register_email " + name + "@example.org", "type register_name " + name,
+			"type register_password geheim", "type register_repeat geheim", "type register_plz 80331", "tap register_button");
+		return name;
 	}
 }

@@ -1,77 +1,62 @@
 // [groups]: my groups and invitations, group detail (join, leave, edit, challenge), create and edit a group.
 using AndroidInterface;
-using SharedCodeBase.Model;
 using SharedCodeBase.Web;
 using Xunit;
+using static GamesMedia.Tests.Account;
+namespace GamesMedia.Tests.App;
 
-namespace GamesMedia.Tests.App
+public class GroupTests : AppTest
 {
-	[Collection("app")]
-	public class GroupTests
+	string Counter() => device.Run(() => MainActivity.activity.sideMenu.View.FindViewById(SideMenuFragment.ID_MY_GROUP)
+		.FindViewById<Android.Widget.TextView>(Resource.Id.side_menu_item_counter).Text);
+
+	[Fact]
+	public void Creating_a_group_opens_its_detail_and_the_admin_renames_it()
 	{
-		readonly ServerFixture f;
-		public GroupTests(ServerFixture f) { this.f = f; }
+		string me = Register(), name = NewName();
+		Assert.Contains("-- dialog: Fehler: GROUP_NAME_EMPTY", Menu(1001, "tap groups_add", "tap group_save"));
 
-		static string Counter(App app) => app.device.Run(() => MainActivity.activity.sideMenu.View.FindViewById(SideMenuFragment.ID_MY_GROUP)
-			.FindViewById<Android.Widget.TextView>(Resource.Id.side_menu_item_counter).Text);
+		string screen = Do("dialog OK", "type group_name " + name, "tap group_save");
+		Assert.Contains("[name] \"" + name + "\"\n[edit]\n[leave]\nlist_of_groups: 0 \"" + me + "\"", screen);
+		Assert.Equal("2", Counter());
 
-		[Fact]
-		public void Creating_a_group_opens_its_detail_and_the_admin_renames_it()
-		{
-			using var app = new App(f);
-			string me = App.NewName(), name = App.NewName();
-			app.Register(me);
-			app.Do("tap Actionbar_backButton", "tap 1001", "tap groups_add");
-			Assert.Contains("-- dialog: Fehler: GROUP_NAME_EMPTY", app.Do("tap group_save"));
-			Assert.IsType<GroupModifyFragment>(app.Screen);
+		Assert.Contains("[name] \"" + name + "x\"", Do("tap edit", "type group_name " + name + "x", "tap group_save"));
+		Assert.Contains("groups_list: 0 \"Bayern\" | 1 \"" + name + "x\"", Do("back"));
+	}
 
-			string screen = app.Do("dialog OK", "type group_name " + name, "tap group_save");
-			Assert.Contains("[name] \"" + name + "\"\n[edit]\n[leave]\nlist_of_groups: 0 \"" + me + "\"", screen);
-			Assert.Equal("2", Counter(app));
+	[Fact]
+	public void Joining_and_leaving_move_the_counter_and_members_are_challenged()
+	{
+		string me = Register();
+		var g = Other(_ => GroupClient.createGroup(NewName(), false));
+		Menu(1001);
+		// A group I am not in, as a list gone stale shows it.
+		device.Run(() => { GroupDetailFragment.group = g; MainActivity.activity.changeFragment((int)SideMenuActions.GROUP_DETAIL); });
+		Assert.DoesNotContain("[edit]", device.Screen());
+		Assert.Contains("-- dialog: Du bist der Gruppe beigetreten.", Do("tap leave"));
+		Assert.Contains("1 \"" + me + "\"", Do("dialog Ja"));
+		Assert.Equal("2", Counter());
 
-			screen = app.Do("tap edit", "type group_name " + name + "x", "tap group_save");
-			Assert.Contains("[name] \"" + name + "x\"", screen);
-			Assert.Contains("groups_list: 0 \"Bayern\" | 1 \"" + name + "x\"", app.Do("back"));
-		}
+		Assert.Contains("-- dialog: Fehler: Du kannst dich nicht selbst herausfordern.", Do("item list_of_groups 1"));
+		Assert.Contains("-- dialog: Herausforderung:", Do("dialog OK", "item list_of_groups 0"));
 
-		[Fact]
-		public void Joining_and_leaving_move_the_counter_and_members_are_challenged()
-		{
-			using var app = new App(f);
-			string me = App.NewName();
-			app.Register(me);
-			Group g = App.AsOther(u => GroupClient.createGroup(App.NewName(), false));
-			app.Do("tap Actionbar_backButton", "tap 1001");
-			// A group I am not in, as a list gone stale shows it.
-			app.device.Run(() => { GroupDetailFragment.group = g; MainActivity.activity.changeFragment((int)SideMenuActions.GROUP_DETAIL); });
-			Assert.DoesNotContain("[edit]", app.device.Screen());
-			Assert.Contains("-- dialog: Du bist der Gruppe beigetreten.", app.Do("tap leave"));
-			Assert.Contains("1 \"" + me + "\"", app.Do("dialog Ja"));
-			Assert.Equal("2", Counter(app));
+		Assert.Contains("-- dialog: Gruppe verlassen:", Do("dialog OK", "tap leave"));
+		Assert.Contains("groups_list: 0 \"Bayern\"\n", Do("dialog Ja"));
+		Assert.Equal("1", Counter());
+	}
 
-			Assert.Contains("-- dialog: Fehler: Du kannst dich nicht selbst herausfordern.", app.Do("item list_of_groups 1"));
-			Assert.Contains("-- dialog: Herausforderung:", app.Do("dialog OK", "item list_of_groups 0"));
+	[Fact]
+	public void An_invitation_is_accepted_and_Bayern_cannot_be_left()
+	{
+		Register();
+		string me = GameData.user.userId, name = NewName();
+		Other(async _ => await GroupClient.sendInvite((await GroupClient.createGroup(name, true)).groupId, me));
+		Assert.Contains("invites_list: 0 \"" + name + " (", Menu(1001));
+		Assert.Contains("groups_list: 0 \"Bayern\" | 1 \"" + name + "\"\ninvites_list: (empty)", Do("item invites_list 0"));
+		Assert.Equal("2", Counter());
 
-			Assert.Contains("-- dialog: Gruppe verlassen:", app.Do("dialog OK", "tap leave"));
-			Assert.Contains("groups_list: 0 \"Bayern\"\n", app.Do("dialog Ja"));
-			Assert.Equal("1", Counter(app));
-		}
-
-		[Fact]
-		public void An_invitation_is_accepted_and_Bayern_cannot_be_left()
-		{
-			using var app = new App(f);
-			app.Register(App.NewName());
-			string me = GameData.user.userId, name = App.NewName();
-			App.AsOther(async u => await GroupClient.sendInvite((await GroupClient.createGroup(name, true)).groupId, me));
-			Assert.Contains("invites_list: 0 \"" + name + " (", app.Do("tap Actionbar_backButton", "tap 1001"));
-			string screen = app.Do("item invites_list 0");
-			Assert.Contains("groups_list: 0 \"Bayern\" | 1 \"" + name + "\"\ninvites_list: (empty)", screen);
-			Assert.Equal("2", Counter(app));
-
-			screen = app.Do("item groups_list 0");
-			Assert.Contains("[name] \"Bayern\"", screen);
-			Assert.DoesNotContain("[leave]", screen);
-		}
+		string screen = Do("item groups_list 0");
+		Assert.Contains("[name] \"Bayern\"", screen);
+		Assert.DoesNotContain("[leave]", screen);
 	}
 }

@@ -115,7 +115,7 @@ namespace SharedCodeBase.Model
 		}
 	}
 
-	/// <summary>A practice round as the app played it; filled by the app.</summary>
+	// A practice round as the app played it; filled by the app.
 	public class Training
 	{
 		public List<Question> questions;

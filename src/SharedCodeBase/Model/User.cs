@@ -49,7 +49,7 @@ namespace SharedCodeBase.Model
 		}
 	}
 
-	/// <summary>A member of a group, as the group's user list carries him.</summary>
+	// A member of a group, as the group's user list carries him.
 	public class GroupUser : User
 	{
 		public static new GroupUser createFromInfo (JsonValue info)

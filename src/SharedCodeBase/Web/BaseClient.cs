@@ -17,10 +17,10 @@ namespace SharedCodeBase.Web
 
 		public static BaseClient Instance { get; } = new BaseClient ();
 
-		/// <summary>Base address of the game server's ws/... calls, ending in "/".</summary>
+		// Base address of the game server's ws/... calls, ending in "/".
 		public string ServerURL { get; set; }
 
-		/// <summary>Base address of the partner (Antenne) sign-in service, ending in "/".</summary>
+		// Base address of the partner (Antenne) sign-in service, ending in "/".
 		public string AuthServer { get; set; }
 
 		public TimeSpan Timeout { get; set; } = TimeSpan.FromSeconds (30);
@@ -53,7 +53,7 @@ namespace SharedCodeBase.Web
 			return send (HttpMethod.Post, Instance.AuthServer + path, new FormUrlEncodedContent (args), null);
 		}
 
-		/// <summary>The partner token goes in the Authorization header as a bearer token.</summary>
+		// The partner token goes in the Authorization header as a bearer token.
 		public Task<JsonValue> putAntenne (string path, string token, Dictionary<string, string> args)
 		{
 			return send (HttpMethod.Put, Instance.AuthServer + path, new FormUrlEncodedContent (args), token);

@@ -35,7 +35,7 @@ namespace SharedCodeBase.Web
 			return send ("ws/chat/group/send", new Dictionary<string, string> { { "group_id", groupId }, { "text", text } });
 		}
 
-		/// <summary>The PNG goes base64-encoded in the "image" field.</summary>
+		// The PNG goes base64-encoded in the "image" field.
 		public static Task<Message> sendMessageWithImage (string userId, string text, MemoryStream png)
 		{
 			return send ("ws/chat/send", new Dictionary<string, string> {

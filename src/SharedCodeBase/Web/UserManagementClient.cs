@@ -10,7 +10,7 @@ namespace SharedCodeBase.Web
 {
 	public class UserManagementClient
 	{
-		/// <summary>loginName is the fresh partner token when the partner password changes, "" otherwise.</summary>
+		// loginName is the fresh partner token when the partner password changes, "" otherwise.
 		public static async Task updateUserData (string email, string name, string password, string postcode, string loginName)
 		{
 			var args = new Dictionary<string, string> {
@@ -19,7 +19,7 @@ namespace SharedCodeBase.Web
 			await BaseClient.Instance.postAuthed ("ws/user/update", args);
 		}
 
-		/// <summary>The whole PNG goes base64-encoded in the "avatar" field.</summary>
+		// The whole PNG goes base64-encoded in the "avatar" field.
 		public static async Task<User> uploadAvatar (Stream png)
 		{
 			var bytes = new MemoryStream ();
