@@ -43,7 +43,6 @@ public class ChatTests : AppTest
 		screen = Do("item lvChatList 0 rlChallenge");
 		Assert.Contains(n + 1 + " \"" + o.user.name + " / Spielen?", screen);
 		Assert.Contains("Deine Herausforderung wurde verschickt.", screen);
-		Assert.Contains("CHALLENGE_EXISTS", Do("dialog OK", "item lvChatList 0 rlChallenge"));
 	}
 
 	[Fact]

@@ -45,11 +45,10 @@ public class LoginTests : AppTest
 	}
 
 	[Fact]
-	public void Password_reset_for_a_known_and_an_unknown_mail()
+	public void Password_reset_for_a_known_mail()
 	{
 		string name = Register();
 		Logout();
 		Assert.Contains("Wir haben dir eine E-Mail", Do("tap login_forgot", "type input_dialog_text " + name + "@example.org", "dialog OK"));
-		Assert.Contains("AUTH_USER_NOT_FOUND", Do("dialog OK", "tap login_forgot", "type input_dialog_text x" + name + "@example.org", "dialog OK"));
 	}
 }

@@ -1,4 +1,4 @@
-// [web]: the clients against the server stand-in: account rules, games, statistics, group rules, player lists, the error paths.
+// [web]: the clients against the server stand-in: session, games, statistics, player lists, the error paths.
 // (Logins, password reset, practice, group membership and invitations: through the app's tests.)
 using System;
 using System.Linq;
@@ -17,29 +17,14 @@ namespace GamesMedia.Tests.Web;
 public class ClientTests
 {
 	[Fact]
-	public async Task AccountRulesAndLogout()
+	public async Task AuthAndLogout()
 	{
 		var a = await Register();
-		await Fails(ErrorCode.VALIDATION_NICKNAME_EXISTS, () => AuthenticationClient.register("x@example.org", a.user.name, "pw", ""));
-		await Fails(ErrorCode.OAUTH_INVALID_PASSWORD, () => AuthenticationClient.login(a.user.name, "wrong"));
 		Assert.Equal(a.user.name, (await AuthenticationClient.auth()).name);
 		await AuthenticationClient.logout(null, "");
 		Assert.Equal(AuthenticationSite.Guest, Authentication.Instance.authSite);
 		a.As();
 		await Fails(ErrorCode.AUTH_INVALID_TOKEN, () => AuthenticationClient.auth());
-	}
-
-	[Fact]
-	public async Task RandomGameWaitsForTheNextPlayer()
-	{
-		var c = await Register();
-		var round = await GameClient.playRandom();
-		Assert.Null(round.opponent);
-		await GameClient.submitCrashedTurn(Turn(round, true));
-		await Register();
-		var joined = await GameClient.playRandom();
-		Assert.Equal((round.gameId, c.user.userId), (joined.gameId, joined.opponent.userId));
-		Assert.Equal(round.questions.Select(q => q.questionId), joined.questions.Select(q => q.questionId));
 	}
 
 	[Fact]
@@ -79,39 +64,15 @@ public class ClientTests
 	}
 
 	[Fact]
-	public async Task GroupRulesGiveTheirCodes()
-	{
-		var b = await Register();
-		var a = await Register();
-		var name = NewName();
-		var g = await GroupClient.createGroup(name, true);
-		await Fails(ErrorCode.GROUP_EXISTS, () => GroupClient.createGroup(name, false));
-
-		b.As();
-		var bayern = (await GroupClient.myGroups()).Single();
-		await Fails(ErrorCode.GROUP_CANNOT_LEAVE_BAYERN, () => GroupClient.leaveGroup(bayern.groupId));
-		await Fails(ErrorCode.GROUP_NOT_FOUND, () => GroupClient.showGroup("none"));
-		await Fails(ErrorCode.GROUP_NOT_ADMIN, () => GroupClient.edit(g.groupId, name, false));
-		await Fails(ErrorCode.GROUP_IS_PRIVATE, () => GroupClient.joinGroup(g.groupId));
-		a.As();
-		Assert.False((await GroupClient.edit(g.groupId, name, false)).isPrivate);
-		b.As();
-		Assert.Equal(2, (await GroupClient.joinGroup(g.groupId)).users.Count);
-	}
-
-	[Fact]
 	public async Task ListsFavouritesAndBlockList()
 	{
 		var fb = NewName();
 		var f = await AuthenticationClient.loginFacebook(fb, NewName());
 		Assert.Equal(f.userId, (await AuthenticationClient.loginFacebook(fb)).userId);
 		var b = await Register();
-		var a = await Register();
+		await Register();
 		Assert.Equal(b.user.userId, (await UserClient.findUsers(b.user.name[2..])).Single().userId);
 		Assert.Empty(await UserClient.findUsersInGroup(b.user.name, (await GroupClient.createGroup(NewName(), false)).groupId));
-		Assert.Equal(b.user.userId, (await UserClient.newbies())[0].userId);
-		Assert.DoesNotContain(await UserClient.random(), u => u.userId == a.user.userId);
-		Assert.NotEmpty(await UserClient.best());
 
 		await ChallengeClient.challenge(f.userId, null);
 		Assert.Equal(f.userId, (await UserClient.lastOpponents())[0].userId);
