@@ -9,7 +9,7 @@ public partial class StandIn
 {
 	Player newPlayer (string name, AuthenticationSite site)
 	{
-		var p = new Player { id = nextId ("u"), name = name, site = site, guest = site == AuthenticationSite.Guest };
+		var p = new Player { id = nextId (""), name = name, site = site, guest = site == AuthenticationSite.Guest };
 		players.Add (p);
 		bayern.members.Add (p);
 		return p;
