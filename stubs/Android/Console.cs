@@ -188,7 +188,8 @@ public sealed partial class Device
 			var barViews = top.ActionBarView == null ? new List<View>() : Walk(top.ActionBarView).ToList();
 			var title = barViews.OfType<TextView>().FirstOrDefault(t => t is not EditText && t is not Button && t.Text != "");
 			sb.AppendLine("== " + (title?.Text ?? top.GetType().Name) + " ==");
-			var barLine = string.Join("   ", barViews.Where(v => v != title && Name(v) != null && v is not ViewGroup).Select(Line));
+			var barLine = string.Join("   ", barViews.Where(v => v != title && Name(v) != null && v is not ViewGroup)
+				.Select(v => Line(v) + (v is ImageView { resource: not 0 } i ? " " + Res.Name(i.resource).name : "")));
 			if (barLine != "") sb.AppendLine(barLine);
 			if (top.content != null) Render(sb, top.content, "");
 		}

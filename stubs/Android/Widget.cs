@@ -48,7 +48,8 @@ public class ImageView(Context context) : View(context)
 {
 	public ImageView(Context context, IAttributeSet attrs) : this(context) { }
 	public Drawable Drawable { get; private set; }
-	public void SetImageResource(int resId) => Drawable = new Drawable();
+	internal int resource; // the console names it for the action bar's buttons
+	public void SetImageResource(int resId) { Drawable = new Drawable(); resource = resId; }
 	public void SetImageBitmap(Bitmap bm) => Drawable = bm == null ? null : new BitmapDrawable(bm);
 }
 public class ImageButton(Context context) : ImageView(context);

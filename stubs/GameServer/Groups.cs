@@ -124,9 +124,14 @@ public partial class StandIn
 
 		on ("ws/chat/list", c => chatPage (c, pairChat (c)));
 		on ("ws/chat/send", c => post (c, pairChat (c)));
-		on ("ws/chat/group/list", c => chatPage (c, chat (myGroup (c).id)));
+		on ("ws/chat/group/list", c => {
+			var id = myGroup (c).id;
+			c.Me.listed [id] = chat (id).Count;
+			return chatPage (c, chat (id));
+		});
 		on ("ws/chat/group/send", c => post (c, chat (myGroup (c).id)));
-		on ("ws/chat/group/check", c => new { count = chat (myGroup (c).id).Count });
+		// The others' messages since the caller's last list of the group.
+		on ("ws/chat/group/check", c => new { count = chat (myGroup (c).id).Skip (c.Me.listed.GetValueOrDefault (c ["group_id"])).Count (m => m.user != c.Me) });
 	}
 
 	static double miles (Player a, Player b)

@@ -123,6 +123,8 @@ public partial class StandIn : IDisposable
 		public double? latitude, longitude;
 		public DateTime created = DateTime.UtcNow;
 		public HashSet<Player> favorites = new (), blocked = new ();
+		// Per group id: how many of its chat messages there were at the player's last list.
+		public Dictionary<string, int> listed = new ();
 	}
 
 	class Team { public string id, name; public bool isPrivate; public Player admin; public List<Player> members = new (); }

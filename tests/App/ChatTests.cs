@@ -1,4 +1,4 @@
-// [chat]: user and group chat, image messages, challenge from a message, interstitial, removal from a group.
+// [chat]: user and group chat (its news icon), image messages, challenge from a message, interstitial, removal from a group.
 using System.IO;
 using System.Threading.Tasks;
 using AndroidInterface;
@@ -12,9 +12,9 @@ namespace GamesMedia.Tests.App;
 
 public class ChatTests : AppTest
 {
-	void Open(User user, Group grp = null)
+	void Open(User user)
 	{
-		device.Run(() => { ChatFragment.user = user; ChatFragment.grp = grp; ChatFragment.game = null; BaseFragment.changeFragment(19); });
+		device.Run(() => { ChatFragment.user = user; ChatFragment.grp = null; ChatFragment.game = null; BaseFragment.changeFragment(19); });
 		device.Screen(); // draws the list, which loads its images
 	}
 
@@ -69,15 +69,19 @@ public class ChatTests : AppTest
 	}
 
 	[Fact]
-	public async Task Group_chat_sends_and_opens_screen_23_once_removed()
+	public async Task Group_chat_shows_news_until_read_sends_and_opens_screen_23_once_removed()
 	{
 		Register();
 		var o = Other(Task.FromResult);
 		var g = Other(_ => GroupClient.createGroup(NewName(), false), o);
 		await GroupClient.joinGroup(g.groupId);
-		Open(null, g);
-		Assert.Contains(" / Servus", Do("type etTextBox Servus", "tap ibSend"));
+		Other(_ => ChatClient.sendGroupMessage(g.groupId, "Hallo"), o);
+		device.Run(() => { GroupDetailFragment.group = g; BaseFragment.changeFragment((int)SideMenuActions.GROUP_DETAIL); });
+		Assert.Contains("[Actionbar_rightButton] icon_chat_new", device.Screen());
+		Assert.Contains(" / Servus", Do("tap Actionbar_rightButton", "type etTextBox Servus", "tap ibSend"));
+		Assert.Contains("[Actionbar_rightButton] icon_chat\n", Do("back")); // read, and my own message is no news
 		Assert.Equal(1, Other(_ => ChatClient.checkGroupChat(g.groupId), o));
+		Do("tap Actionbar_rightButton");
 
 		Other(async _ => { await GroupClient.kickFromGroup(g.groupId, GameData.user.userId); return 0; }, o);
 		Do("type etTextBox Hallo", "tap ibSend");
