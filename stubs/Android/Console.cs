@@ -1,4 +1,4 @@
-// The host's console: one command a line against the running app, and the printed screen (ANDROID.md "Console").
+// The host's console: one command a line against the running app, and the printed screen (../shared/DESIGN.md, "The Android host stand-in").
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -104,7 +104,7 @@ sealed class SharedPreferences : Java.Lang.Object, ISharedPreferences
 	}
 }
 
-// The device the app runs on (ANDROID.md "Host").
+// The device the app runs on (../shared/DESIGN.md, "The Android host stand-in").
 public sealed partial class Device : IDisposable
 {
 	public static Device Current { get; private set; }

@@ -13,7 +13,7 @@ namespace Dalriren
 
     /// <summary>
     /// The settings document is a JSON file ({"ServerURL": ..., "AuthServer": ...}) named by the
-    /// environment variable DALRIREN_SETTINGS, or settings.json in the folder given to Initialize.
+    /// environment variable DALRIREN_SETTINGS, or dalriren-settings.json in the folder given to Initialize.
     /// </summary>
     public class SchlaubayerSettings
     {
@@ -35,7 +35,7 @@ namespace Dalriren
         {
             if (appId == null)
                 throw new DalrirenException("not initialized");
-            string path = Environment.GetEnvironmentVariable("DALRIREN_SETTINGS") ?? Path.Combine(folderPath ?? "", "settings.json");
+            string path = Environment.GetEnvironmentVariable("DALRIREN_SETTINGS") ?? Path.Combine(folderPath ?? "", "dalriren-settings.json");
             try
             {
                 using (JsonDocument doc = JsonDocument.Parse(await File.ReadAllTextAsync(path)))

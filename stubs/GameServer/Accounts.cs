@@ -65,7 +65,7 @@ public partial class StandIn
 		on ("ws/auth", c => new { user = user (c.Me, c.Me) });
 		on ("ws/logout", c => { sessions.Remove (c ["auth_token"]); });
 		on ("ws/password_reset", c => failIf (!players.Any (p => same (p.email, c ["email"])), AUTH_USER_NOT_FOUND));
-		// Push tokens are checked, not kept: the stand-in sends no pushes.
+		// Push tokens are not kept: the stand-in sends no pushes.
 		on ("ws/connect_gcm_push", c => { });
 		on ("ws/connect_ios_push", c => failIf (c ["token_value"] == "", PUSH_EMPTY_IOS_TOKEN));
 		on ("ws/promo_codes/validate", c => throw new Fail (PROMO_INVALID_CODE));

@@ -10,7 +10,7 @@ namespace SharedCodeBase.Auth
 
 		public static Authentication Instance { get { return instance.Value; } }
 
-		Authentication () : base ("schlaubayer-auth.json")
+		Authentication () : base ("auth.json")
 		{
 		}
 

@@ -9,7 +9,7 @@ namespace SharedCodeBase.Utilities
 
 		public static Settings Instance { get { return instance.Value; } }
 
-		Settings () : base ("schlaubayer-settings.json")
+		Settings () : base ("settings.json")
 		{
 		}
 
