@@ -73,11 +73,6 @@ namespace AndroidInterface
             }
         }
 
-        public void showErrorDialog(ClientException e)
-        {
-            showErrorDialog(e.Message);
-        }
-
         public void showErrorDialog(Exception e)
         {
             showErrorDialog(e.Message);

@@ -9,6 +9,7 @@ namespace AndroidInterface
         private string title;
         private string message;
 
+        // Android makes the fragment again with this one when it restores the activity.
         public ErrorDialogFragment() { }
 
         public ErrorDialogFragment(string title, string message)

@@ -13,7 +13,6 @@ namespace AndroidInterface
         private class Entry
         {
             public string text;
-            public bool didWin;
         }
 
         private readonly ISharedPreferences prefs;
@@ -28,12 +27,13 @@ namespace AndroidInterface
             return JsonConvert.DeserializeObject<List<Entry>>(prefs.GetString(KEY, "[]"));
         }
 
+        // didWin is not kept: the overview shows the status text only.
         public void add(string text, bool didWin)
         {
             lock (typeof(FinishedGames))
             {
                 List<Entry> entries = load();
-                entries.Add(new Entry { text = text, didWin = didWin });
+                entries.Add(new Entry { text = text });
                 prefs.Edit().PutString(KEY, JsonConvert.SerializeObject(entries)).Commit();
             }
         }

@@ -22,9 +22,7 @@ public class Activity : ContextWrapper
 
 	protected virtual void OnCreate(Bundle savedInstanceState) { }
 	protected virtual void OnStart() { }
-	protected virtual void OnRestart() { }
 	protected virtual void OnResume() { }
-	protected virtual void OnPostResume() { }
 	protected virtual void OnPause() { }
 	protected virtual void OnStop() { }
 	protected virtual void OnDestroy() { }
@@ -56,8 +54,7 @@ public class Activity : ContextWrapper
 
 	internal void DoCreate() => OnCreate(null);
 	internal void DoStart() { if (!started) { started = true; OnStart(); Fragments?.DispatchStart(); } }
-	internal void DoRestart() { if (!started) OnRestart(); }
-	internal void DoResume() { if (!resumed) { resumed = true; OnResume(); Fragments?.DispatchResume(); OnPostResume(); } }
+	internal void DoResume() { if (!resumed) { resumed = true; OnResume(); Fragments?.DispatchResume(); } }
 	internal void DoPause() { if (resumed) { resumed = false; Fragments?.DispatchPause(); OnPause(); } }
 	internal void DoStop() { if (started) { started = false; Fragments?.DispatchStop(); OnStop(); } }
 	internal void DoDestroy() { Fragments?.DispatchDestroy(); OnDestroy(); }

@@ -226,7 +226,6 @@ public sealed partial class Device : IDisposable
 			{
 				if (act.requestCodeForCaller != null && act.caller == below)
 					below.DoActivityResult(act.requestCodeForCaller.Value, Result.Canceled, null);
-				below.DoRestart();
 				below.DoStart();
 				below.DoResume();
 			}

@@ -225,13 +225,12 @@ namespace Android.Support.V4.Widget
 
 namespace Android.Support.V7.App
 {
-	public class AppCompatActivity : Android.Support.V4.App.FragmentActivity
+	public class ActionBarActivity : Android.Support.V4.App.FragmentActivity
 	{
 		ActionBar bar;
 		public ActionBar SupportActionBar => bar ??= new(this);
 		internal override View ActionBarView => bar?.shown == true && bar.showCustom ? bar.CustomView : null;
 	}
-	public class ActionBarActivity : AppCompatActivity { }
 
 	// The action bar with its custom view (the console shows the custom view's views).
 	public class ActionBar(Context context) : Java.Lang.Object

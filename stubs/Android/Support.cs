@@ -32,9 +32,7 @@ public class Fragment : Java.Lang.Object
 	public virtual void OnResume() { }
 	public virtual void OnPause() { }
 	public virtual void OnStop() { }
-	public virtual void OnDestroyView() { }
 	public virtual void OnDestroy() { }
-	public virtual void OnDetach() { }
 	internal bool started, resumed;
 }
 
@@ -62,11 +60,9 @@ public class FragmentManager(Activity activity) : Java.Lang.Object
 		if (!added.Any(x => x.f == f)) return;
 		Pause(f); Stop(f);
 		if (f.View?.Parent is ViewGroup p) p.RemoveView(f.View);
-		f.OnDestroyView();
 		f.View = null;
 		added.RemoveAll(x => x.f == f);
 		f.OnDestroy();
-		f.OnDetach();
 		f.FragmentManager = null;
 		// Android commits later, so code after a Commit still finds the old fragment attached.
 		Device.Current.Post(() => { if (f.FragmentManager == null) f.Activity = null; });

@@ -19,7 +19,7 @@ namespace Dalriren
     {
         public static readonly SchlaubayerSettings Instance = new SchlaubayerSettings();
 
-        private string appId, version, folderPath;
+        private string appId, folderPath;
 
         public string ServerURL { get; private set; }
         public string AuthServer { get; private set; }
@@ -27,7 +27,6 @@ namespace Dalriren
         public void Initialize(string appId, string version, object sqlitePlatform, string folderPath)
         {
             this.appId = appId;
-            this.version = version;
             this.folderPath = folderPath;
         }
 

@@ -1,8 +1,6 @@
 // A player as the server describes him, and the signed-in player (me).
 using System;
-using System.Collections.Generic;
 using System.Json;
-using System.Linq;
 
 namespace SharedCodeBase.Model
 {
@@ -27,11 +25,6 @@ namespace SharedCodeBase.Model
 		public static User createFromInfo (JsonValue info)
 		{
 			return info is null ? null : fill (new User (), info);
-		}
-
-		public static List<User> createListFromInfo (JsonValue info)
-		{
-			return ((JsonArray)info).Select (createFromInfo).ToList ();
 		}
 
 		protected static T fill<T> (T u, JsonValue info) where T : User

@@ -20,14 +20,9 @@ namespace SharedCodeBase.Web
 		}
 
 		// The whole PNG goes base64-encoded in the "avatar" field.
-		public static async Task<User> uploadAvatar (Stream png)
+		public static async Task<User> uploadAvatar (MemoryStream png)
 		{
-			var bytes = new MemoryStream ();
-			if (png is MemoryStream ms)
-				bytes = ms;
-			else
-				png.CopyTo (bytes);
-			var args = new Dictionary<string, string> { { "avatar", Convert.ToBase64String (bytes.ToArray ()) } };
+			var args = new Dictionary<string, string> { { "avatar", Convert.ToBase64String (png.ToArray ()) } };
 			var resp = await BaseClient.Instance.postAuthed ("ws/user/avatar", args);
 			return User.createFromInfo (resp ["user"]);
 		}
