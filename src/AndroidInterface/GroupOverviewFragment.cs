@@ -15,7 +15,7 @@ namespace AndroidInterface
         private ArrayAdapter<Group> groups;
         private ArrayAdapter<GroupInvite> invites;
 
-        private class NameAdapter<T> : ArrayAdapter<T>
+        internal class NameAdapter<T> : ArrayAdapter<T>
         {
             private readonly Func<T, string> name;
 
