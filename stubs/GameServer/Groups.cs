@@ -159,7 +159,13 @@ public partial class StandIn
 
 	void userRoutes ()
 	{
-		on ("ws/user/players", c => users (byCriterion (c).Take (ListSize).ToList (), c.Me));
+		on ("ws/user/players", c => {
+			var list = userList (byCriterion (c).Take (ListSize), c.Me);
+			// the range answer ends with a row that invites friends (the app shares when it is tapped)
+			if (c ["criterion"] == "range")
+				list.Add (user (new Player { id = "FBSHARE", name = "Freunde einladen" }, c.Me));
+			return new { users = list };
+		});
 		on ("ws/user/find", c => {
 			var found = players.Where (p => p != c.Me && p.name.Contains (c ["search_text"], StringComparison.OrdinalIgnoreCase));
 			if (c ["group_id"] != "")

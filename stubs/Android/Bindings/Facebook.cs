@@ -87,18 +87,28 @@ namespace Xamarin.Facebook.AppEvents { public class AppEventsLogger { public sta
 
 namespace Xamarin.Facebook.Share.Model
 {
-    public class AppInviteContent : Java.Lang.Object
+    public class AppInviteContent(string applinkUrl) : Java.Lang.Object
     {
+        internal string ApplinkUrl => applinkUrl;
+
         public class Builder
         {
-            public Builder SetApplinkUrl(string url) => this;
-            public AppInviteContent Build() => new();
+            string url;
+            public Builder SetApplinkUrl(string url) { this.url = url; return this; }
+            public AppInviteContent Build() => new(url);
         }
     }
 }
 
 namespace Xamarin.Facebook.Share.Widget
 {
-    // An invitation goes nowhere.
-    public class AppInviteDialog { public static void Show(Activity activity, Share.Model.AppInviteContent content) { } }
+    // An invitation opens outside the app: the console shows it with its app link.
+    public class AppInviteDialog
+    {
+        public static void Show(Activity activity, Share.Model.AppInviteContent content)
+        {
+            var opened = AndroidStandIn.Device.Current.Opened;
+            lock (opened) opened.Add("Facebook app invite { " + content.ApplinkUrl + " }");
+        }
+    }
 }
