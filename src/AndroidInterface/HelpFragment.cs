@@ -1,6 +1,7 @@
 namespace AndroidInterface
 {
-    public class HelpFragment : BaseFragment
+    public class HelpFragment : AssetPageFragment
     {
+        public HelpFragment() : base("Help.html", Resource.String.side_menu_support) { }
     }
 }

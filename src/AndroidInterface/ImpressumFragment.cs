@@ -1,6 +1,7 @@
 namespace AndroidInterface
 {
-    public class ImpressumFragment : BaseFragment
+    public class ImpressumFragment : AssetPageFragment
     {
+        public ImpressumFragment() : base("Impressum.html", Resource.String.side_menu_impressum) { }
     }
 }
