@@ -104,8 +104,8 @@ namespace AndroidInterface
 
         // The reply is read by the submit call that fits the turn: a round the player started
         // passes the turn (game_info), the opponent's round starts the next one (round_info), which
-        // is played at once, and the last round ends the game (results). Else the game overview
-        // opens with the updated game.
+        // is played at once while the game overview takes the game from the server, and the last
+        // round ends the game (results). Else the game overview opens with the updated game.
         private async void submit()
         {
             JsonObject turn = new JsonObject { { "game_id", round.gameId }, { "answers", new JsonArray(answers.ConvertAll(a => (JsonValue)new JsonObject { { "text", a.text } }).ToArray()) } };
@@ -118,7 +118,10 @@ namespace AndroidInterface
                 else if (GameOverviewFragment.game.rounds.Count == ROUNDS)
                     GameOverviewFragment.game = await GameClient.submitLastTurn(turn);
                 else
+                {
                     next = await GameClient.submitUnpickedTurn(turn);
+                    GameOverviewFragment.game = await GameClient.getGameForGameID(round.gameId);
+                }
             }
             catch (Exception e)
             {

@@ -39,7 +39,14 @@ public class MatchTests : AppTest
 		Do("tap Actionbar_backButton", "item list 0", "tap game_play");
 		Assert.Contains("[game_progress] \"1/3\"", PlayRight());
 		Assert.IsType<GameFragment>(Screen);
-		PlayRight();
+		screen = Do("back");
+		Assert.Contains("[list_header] \"" + o.user.name + ": 6 - 0 (your_turn)\"", screen);
+		Assert.Contains("| 1 \"Runde 2: 3 - 0\"", screen);
+		Do("tap game_play");
+		screen = PlayRight();
+		Assert.Contains("[list_header] \"" + o.user.name + ": 9 - 0 (their_turn)\"", screen);
+		Assert.Contains("| 2 \"Runde 3: 3 - 0\"", screen);
+		Assert.DoesNotContain("[game_play]", screen);
 		Assert.Equal(4, Other(opponentTurns, o));
 		Do("tap Actionbar_backButton", "item list 0", "tap game_play");
 		screen = PlayRight();
