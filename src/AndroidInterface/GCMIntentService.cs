@@ -159,9 +159,9 @@ namespace AndroidInterface
                 notIntent = new Intent(Intent.ActionView, uri);
             }
 
-            // Request code 0 with CancelCurrent means each new notification cancels the previous
-            // pending intent, so older notifications lose their extras.
-            PendingIntent pi = PendingIntent.GetActivity(this, 0, notIntent, PendingIntentFlags.CancelCurrent);
+            // Each notification has its own request code (the counter), so CancelCurrent does not
+            // cancel the pending intent of an older notification.
+            PendingIntent pi = PendingIntent.GetActivity(this, id_counter, notIntent, PendingIntentFlags.CancelCurrent);
             NotificationCompat.Builder builder = new NotificationCompat.Builder(this)
                 .SetTicker(title)
                 .SetContentTitle(title)

@@ -177,10 +177,21 @@ public class Notification : Java.Lang.Object
 
 [Flags] public enum PendingIntentFlags { CancelCurrent = 0x10000000 }
 
+// As on Android, one is kept per request code and intent (extras aside); CancelCurrent cancels the one before, whose Send then does nothing.
 public sealed class PendingIntent(Intent intent) : Java.Lang.Object
 {
-	public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new(new Intent(intent));
-	public void Send() => Device.Current.StartActivity(Device.Current.Application, intent, null);
+	bool canceled;
+	public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags)
+	{
+		var kept = Device.Current.pendingIntents;
+		var key = (requestCode, intent.Action, intent.Data?.ToString(), intent.Type, intent.ComponentType);
+		lock (kept)
+		{
+			if (kept.TryGetValue(key, out var old)) old.canceled = true;
+			return kept[key] = new(new Intent(intent));
+		}
+	}
+	public void Send() { if (!canceled) Device.Current.StartActivity(Device.Current.Application, intent, null); }
 }
 
 public class NotificationManager : Java.Lang.Object

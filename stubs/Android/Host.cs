@@ -116,6 +116,7 @@ public sealed partial class Device : IDisposable
 	readonly List<(BroadcastReceiver r, IntentFilter f)> receivers = new();
 	readonly Dictionary<Type, Service> services = new();
 	readonly Dictionary<string, SharedPreferences> prefs = new();
+	internal readonly Dictionary<(int, string, string, string, Type), PendingIntent> pendingIntents = new();
 	(Activity a, int code)? pendingPick;
 	internal Assembly App;
 	internal string DataDir, PackageName = "app";

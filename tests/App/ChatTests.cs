@@ -24,10 +24,10 @@ public class ChatTests : AppTest
 		Register();
 		string me = GameData.user.userId;
 		var o = Other(async a => { await ChatClient.sendMessage(me, "Hallo"); return a; });
-		Do("push type=chat_message sender_id=" + me + " text=Servus");
-		// another sender: a notification of its own
-		Assert.Contains("++ notification 1: ", Do("push type=chat_message sender_id=" + o.user.userId + " text=Hallo"));
-		string screen = Do("notification 1", "tap login_button");
+		Do("push type=chat_message sender_id=" + o.user.userId + " text=Hallo");
+		// another sender: a notification of its own; the older one still opens its chat
+		Assert.Contains("++ notification 1: ", Do("push type=chat_message sender_id=" + me + " text=Servus"));
+		string screen = Do("notification 0", "tap login_button");
 		Assert.Contains("lvChatList: 0 \"" + o.user.name + " / Hallo", screen);
 
 		Do("tap ibSend"); // empty: sends nothing
