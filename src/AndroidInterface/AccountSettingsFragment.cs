@@ -202,8 +202,8 @@ namespace AndroidInterface
                         // change.
                         String newLoginName = await AuthenticationClient.antenneLogin(userId, oldPassword);
 
-                        // A failed profile update is only reported here; the steps below still
-                        // run.
+                        // A failed profile update is reported here and ends the change: the
+                        // password, the name and the saved credentials stay as they were.
                         try
                         {
                             await UserManagementClient.updateUserData(changes.email, changes.username, changes.password, changes.postcode, newLoginName);
@@ -211,10 +211,14 @@ namespace AndroidInterface
                         catch (ClientException c)
                         {
                             this.showErrorDialog(c);
+                            this.hideProgressDialog();
+                            return;
                         }
                         catch (Exception e)
                         {
                             this.showErrorDialog(e);
+                            this.hideProgressDialog();
+                            return;
                         }
 
                         // An empty new password means no password change.

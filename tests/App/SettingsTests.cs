@@ -1,6 +1,7 @@
 // [settings]: settings menu, account settings (profile, partner password change, sound), avatar.
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Android.Content.PM;
 using Android.Graphics.Drawables;
 using Android.Support.V4.Content;
@@ -33,7 +34,7 @@ public class SettingsTests : AppTest
 	}
 
 	[Fact]
-	public void Mismatch_empty_and_wrong_old_password_change_nothing()
+	public void Mismatch_empty_and_wrong_old_password_and_a_taken_name_change_nothing()
 	{
 		string name = Register();
 		Assert.Contains("Die Passwörter stimmen nicht überein.", OpenAccount("type signUpEmailEditText x" + name,
@@ -41,6 +42,10 @@ public class SettingsTests : AppTest
 		Assert.Contains("Altes Passwort", Do("dialog OK", "type signup_repeat_password_edit_text a", "tap signUpButton"));
 		Assert.Contains("Bitte gib dein altes Passwort ein.", Do("dialog OK"));
 		Assert.Contains("OAUTH_INVALID_PASSWORD", Do("dialog OK", "tap signUpButton", "type input_dialog_text falsch", "dialog OK"));
+		string taken = Other(a => Task.FromResult(a.user.name));
+		string screen = Do("dialog OK", "type signUpEmailEditText " + taken, "tap signUpButton", "type input_dialog_text geheim", "dialog OK");
+		Assert.Contains("VALIDATION_NICKNAME_EXISTS", screen);
+		Assert.DoesNotContain("Gespeichert", screen);
 		Assert.IsType<AccountSettingsFragment>(Screen);
 		Assert.Equal(name, GameData.user.name);
 	}
