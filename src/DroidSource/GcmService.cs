@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 using Android.Gms.Gcm;
@@ -59,7 +60,7 @@ namespace DroidSource{
                 // the catch below.
                 string token = instanceID.GetToken(SENDER_ID, GoogleCloudMessaging.InstanceIdScope, null);
                 Log.Debug("GCM", "GcmRegistrationIntentService 1");
-                sendRegistrationToServer(token);
+                sendRegistrationToServer(token).Wait();
                 Log.Debug("GCM", "GcmRegistrationIntentService 2");
 
 				// You should store a boolean that indicates whether the generated token has been
@@ -76,13 +77,14 @@ namespace DroidSource{
 		}
 
 	    /// <summary>
-	    /// Sends the token only while SENT_TOKEN_TO_SERVER is false, so an already-registered
-	    /// device makes no call.
+	    /// Sends the token only while SENT_TOKEN_TO_SERVER is false or the token is not the one
+	    /// sent, so an already-registered device makes no call. A failed call is thrown on to
+	    /// OnHandleIntent, which then leaves the token marked as not sent.
 	    /// </summary>
-	    private async void sendRegistrationToServer(string token)
+	    private async Task sendRegistrationToServer(string token)
 	    {
 	        var sharedPreferences = PreferenceManager.GetDefaultSharedPreferences(this);
-	        if (!sharedPreferences.GetBoolean(GcmPrefs.SENT_TOKEN_TO_SERVER, false))
+	        if (!sharedPreferences.GetBoolean(GcmPrefs.SENT_TOKEN_TO_SERVER, false) || sharedPreferences.GetString(GcmPrefs.GCM_TOKEN, null) != token)
 	        {
 	            try
                 {
@@ -97,10 +99,12 @@ namespace DroidSource{
 	            catch (ClientException ex)
 	            {
 	                Log.Debug("GCM", "Register Error:" + ex.Message);	
+	                throw;
 	            }
 	            catch (Exception ex)
 	            {
 	                Log.Debug("GCM", "Register Error:" + ex.Message);	
+	                throw;
 	            }
 	        }
 	    }

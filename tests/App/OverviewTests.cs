@@ -1,4 +1,5 @@
 // [overview]: the games list and its refresh, pushes and their notifications, the game_over popup, GCM registration.
+using System.IO;
 using Android.Preferences;
 using AndroidInterface;
 using DroidSource;
@@ -38,11 +39,22 @@ public class OverviewTests : AppTest
 	}
 
 	[Fact]
-	public void Login_registers_the_push_token_once()
+	public void Login_registers_the_push_token_and_a_refreshed_one_until_the_server_takes_it()
 	{
 		Do("tap login_guest");
 		var prefs = PreferenceManager.GetDefaultSharedPreferences(device.CurrentActivity);
 		Assert.True(prefs.GetBoolean(GcmPrefs.SENT_TOKEN_TO_SERVER, false));
 		Assert.StartsWith("gcm-", prefs.GetString(GcmPrefs.GCM_TOKEN, null));
+
+		// a new token that the server answers with an error stays marked as not sent
+		File.Delete(Path.Combine(dataDir, ".standin", "gcm-token"));
+		string server = BaseClient.Instance.ServerURL;
+		BaseClient.Instance.ServerURL = server + "down/";
+		try { RefreshToken(); } finally { BaseClient.Instance.ServerURL = server; }
+		Assert.False(prefs.GetBoolean(GcmPrefs.SENT_TOKEN_TO_SERVER, true));
+		RefreshToken();
+		Assert.True(prefs.GetBoolean(GcmPrefs.SENT_TOKEN_TO_SERVER, false));
 	}
+
+	void RefreshToken() => device.Run(() => new GcmInstanceIdListenerService().OnTokenRefresh());
 }
