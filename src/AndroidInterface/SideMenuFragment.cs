@@ -90,7 +90,7 @@ namespace AndroidInterface
 			refresh = false;
 
 			if (GameData.user != null) {
-				if (View != null) {
+				if (view != null) {
 					( (Android.Widget.TextView) view.FindViewById(Resource.Id.side_menu_user_Name) ).Text = GameData.user.name;
 					updateUserScore();
 
@@ -210,7 +210,7 @@ namespace AndroidInterface
 		public void updateGameCounter(int counter) {
 			gameCount = counter;
 			if(View != null) {
-				((Android.Widget.TextView) View.FindViewById(ID_OVERVIEW).FindViewById(Resource.Id.side_menu_item_counter)).Text = "" + gameCount;
+				updateCounter(View, ID_OVERVIEW, gameCount);
 			}
 		}
 
@@ -221,14 +221,14 @@ namespace AndroidInterface
 		public void updateGroupCounter(int counter) {
 			groupCount = counter;
 			if(View != null && !SharedCodeBase.Model.User.me().guest) {
-				((Android.Widget.TextView) View.FindViewById(ID_MY_GROUP).FindViewById(Resource.Id.side_menu_item_counter)).Text = "" + groupCount;
+				updateCounter(View, ID_MY_GROUP, groupCount);
 			}
 		}
 
 		public void updateCounters() {
-			if(View != null) {
-				updateCounter(View, ID_OVERVIEW, gameCount);
-				updateCounter(View, ID_MY_GROUP, groupCount);
+			if(view != null) {
+				updateCounter(view, ID_OVERVIEW, gameCount);
+				updateCounter(view, ID_MY_GROUP, groupCount);
 			}
 		}
 

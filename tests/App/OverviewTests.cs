@@ -16,8 +16,10 @@ public class OverviewTests : AppTest
 	{
 		Register();
 		string me = GameData.user.userId, other = Other(async a => { await ChallengeClient.challenge(me, ""); return a.user.name; });
-		Assert.Contains(other + " - ", Do("tap Actionbar_rightButton"));
-		Assert.Contains("\"Spiele\" [side_menu_item_counter] \"1\"", Do("tap Actionbar_backButton"));
+		Do("tap Actionbar_backButton"); // the side menu, open while the list refreshes
+		string screen = Do("tap Actionbar_rightButton");
+		Assert.Contains(other + " - ", screen);
+		Assert.Contains("\"Spiele\" [side_menu_item_counter] \"1\"", screen);
 		Do("tap Actionbar_backButton", "item list 0", "tap Actionbar_rightButton");
 		Assert.IsType<ChatFragment>(Screen);
 		Assert.Equal(other, ChatFragment.user.name);
