@@ -21,14 +21,16 @@ namespace AndroidInterface
         protected static MediaPlayer player;
 
         /// <summary>
-        /// Each call stops the previous sound and creates a new player. The player is created even
-        /// with sound off. The setting is read on every call, so the toggle applies at once.
+        /// Each call stops and releases the previous player and creates a new one. The player is
+        /// created even with sound off. The setting is read on every call, so the toggle applies at
+        /// once.
         /// </summary>
         public static void StartPlayer(int id)
         {
             if (player != null)
             {
                 AudioManager.player.Stop();
+                AudioManager.player.Release();
             }
             player = MediaPlayer.Create(MainActivity.activity, id);
              ISharedPreferences prefs = PreferenceManager.GetDefaultSharedPreferences(MainActivity.activity);

@@ -133,6 +133,7 @@ public sealed partial class Device : IDisposable
 	List<object> ShowingDialogs { get { var top = CurrentActivity; lock (dialogs) return dialogs.Where(d => DialogOwner(d) is var o && (o == null || o == top)).ToList(); } }
 	public List<Notification> Notifications { get; } = new();
 	public List<string> Sounds { get; } = new();
+	public List<Android.Media.MediaPlayer> Players { get; } = new();
 	public List<string> Interstitials { get; } = new();
 	public double[] Location { get; set; }
 	// An exception the app let escape (Android would end the app): printed to stderr.

@@ -85,12 +85,15 @@ namespace Android.Preferences
 
 namespace Android.Media
 {
-	// Plays nothing: Start records the raw resource's name in Device.Sounds.
+	// Plays nothing: Start records the raw resource's name in Device.Sounds; a player stays in Device.Players until Release.
 	public class MediaPlayer(string name) : Java.Lang.Object
 	{
-		public static MediaPlayer Create(Context context, int resid) => Device.Current.Res.Name(resid) is ("Raw", var n) ? new MediaPlayer(n) : null;
+		readonly List<MediaPlayer> players = Device.Current.Players;
+		public static MediaPlayer Create(Context context, int resid) => Device.Current.Res.Name(resid) is ("Raw", var n) ? new MediaPlayer(n).Held() : null;
+		MediaPlayer Held() { lock (players) players.Add(this); return this; }
 		public void Start() { lock (Device.Current.Sounds) Device.Current.Sounds.Add(name); }
 		public void Stop() { }
+		public void Release() { lock (players) players.Remove(this); }
 	}
 	public static class ThumbnailUtils
 	{

@@ -64,6 +64,7 @@ public class SettingsTests : AppTest
 		Assert.Equal(name, GameData.user.name);
 		device.Run(() => AudioManager.StartPlayer(AudioManager.RICHTIG));
 		Assert.Single(device.Sounds);
+		Assert.Single(device.Players);
 	}
 
 	[Fact]
