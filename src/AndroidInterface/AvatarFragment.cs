@@ -57,7 +57,8 @@ namespace AndroidInterface
             Bitmap bitmap;
             try
             {
-                bitmap = BitmapFactory.DecodeStream(Activity.ContentResolver.OpenInputStream(uri));
+                using (var stream = Activity.ContentResolver.OpenInputStream(uri))
+                    bitmap = BitmapFactory.DecodeStream(stream);
             }
             catch (Java.Lang.SecurityException)
             {

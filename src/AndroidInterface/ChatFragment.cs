@@ -230,7 +230,9 @@ namespace AndroidInterface
 			showProgressDialog();
 			try
 			{
-				var bitmap = BitmapFactory.DecodeStream(Activity.ContentResolver.OpenInputStream(uri));
+				Bitmap bitmap;
+				using (var stream = Activity.ContentResolver.OpenInputStream(uri))
+					bitmap = BitmapFactory.DecodeStream(stream);
 
 				// The scale factor is capped at 1, so images are only ever shrunk to fit within
 				// 400x400. For example, a 1600x1200 photo gives min(0.25, 0.333) = 0.25 and
@@ -418,9 +420,8 @@ namespace AndroidInterface
 				l2.Reverse();
 
 				// The adapter is rebuilt only when the newest message id has changed, so a refresh
-				// with no change keeps the user's scroll position. An empty server list would
-				// throw here when the adapter is not empty.
-				if (adapter.Count == 0 || l2[l2.Count - 1].messageID != adapter.GetItem(adapter.Count - 1).messageID)
+				// with no change keeps the user's scroll position. An empty server list empties it.
+				if (adapter.Count == 0 || l2.Count == 0 || l2[l2.Count - 1].messageID != adapter.GetItem(adapter.Count - 1).messageID)
 				{
 					adapter.Clear();
 					adapter.AddAll(l2);

@@ -995,9 +995,9 @@ namespace AndroidInterface
             {
                 Log.Debug("ERROR", "E: " + r.Message);
             }
-            catch
+            catch (System.Exception e)
             {
-
+                Log.Debug("ERROR", "E: " + e.Message);
             }
             return false;
         }
