@@ -56,9 +56,9 @@ namespace PriviZo.Devices
         /// </summary>
         CantReadFile = 1100,  
         /// <summary>
-        /// 无法写入指定文件 1400
+        /// 无法写入指定文件 2200
         /// </summary>
-        CantWriteFile = 1400,
+        CantWriteFile = 2200,
         /// <summary>
         /// 空间不足 1200
         /// </summary>
