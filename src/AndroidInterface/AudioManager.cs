@@ -9,14 +9,14 @@ namespace AndroidInterface
         /// <summary>
         /// Raw resource ids passed to MediaPlayer.Create in StartPlayer.
         /// </summary>
-        public const int FALSCH = 2131099650;
-        public const int RICHTIG = 2131099651;
-        public const int GEWONNEN = 2131099652;
-        public const int VERLOREN = 2131099653;
-        public const int ZEIT = 2131099649;
-        public const int ZU_LANG = 2131099654;
+        public const int FALSCH = Resource.Raw.falsch;
+        public const int RICHTIG = Resource.Raw.richtig;
+        public const int GEWONNEN = Resource.Raw.gewonnen;
+        public const int VERLOREN = Resource.Raw.verloren;
+        public const int ZEIT = Resource.Raw.zeit;
+        public const int ZU_LANG = Resource.Raw.zu_lang;
 
-        public const int AUSWAHL = 2131099648;
+        public const int AUSWAHL = Resource.Raw.auswahl;
 
         protected static MediaPlayer player;
 

@@ -194,9 +194,7 @@ namespace AndroidInterface
 
         public static void initGoogleAnalytics(Activity a)
         {
-            // The tracker is created from a raw resource id number; if the resource table changes,
-            // this number does not follow it.
-            Android.Gms.Analytics.Tracker t = Android.Gms.Analytics.GoogleAnalytics.GetInstance(a).NewTracker(2131034112);
+            Android.Gms.Analytics.Tracker t = Android.Gms.Analytics.GoogleAnalytics.GetInstance(a).NewTracker(Resource.Xml.global_tracker);
             t.EnableExceptionReporting(true);
             t.EnableAdvertisingIdCollection(true);
         }
