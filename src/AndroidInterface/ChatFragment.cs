@@ -409,7 +409,7 @@ namespace AndroidInterface
 				catch (Exception e)
 				{
 					Log.Debug("Error", "E: " + e.Message);
-					changeFragment(8);
+					changeFragment((int)SideMenuActions.GROUPS);
 					showErrorDialog(e);
 					return;
 				}
@@ -462,11 +462,11 @@ namespace AndroidInterface
 			}
 			else if (grp != null)
 			{
-				BaseFragment.changeFragment(10);
+				BaseFragment.changeFragment((int)SideMenuActions.GROUP_DETAIL);
 			}
 			else
 			{
-				BaseFragment.changeFragment(20);
+				BaseFragment.changeFragment((int)SideMenuActions.OVERVIEW);
 			}
 
 			return true;

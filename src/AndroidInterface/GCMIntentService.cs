@@ -45,8 +45,8 @@ namespace AndroidInterface
             string title = "";
             string url = null;
 
-            // Page 20 is the default target; group invites use 8 and chats 19.
-            int targetPage = 20;
+            // The overview is the default target; group invites open the groups and chats page 19.
+            int targetPage = (int)SideMenuActions.OVERVIEW;
 
             string type = data.GetString("type");
             // Pushes without a type are dropped with no notification.
@@ -68,7 +68,7 @@ namespace AndroidInterface
             {
                 title = GetString(Resource.String.interface_push_group_invite);
                 message = Java.Lang.String.Format(GetString(Resource.String.interface_push_group_invite_sub), data.GetString("sender_name", ""), data.GetString("group_name", ""));
-                targetPage = 8;
+                targetPage = (int)SideMenuActions.GROUPS;
             }
             else if (type.Equals("game_over"))
             {

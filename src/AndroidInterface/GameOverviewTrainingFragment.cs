@@ -50,9 +50,9 @@ namespace AndroidInterface
         /* Hardware back button. For performing stuff on fragment click, override Fragment#onBack to do that */
         public override bool onBack()
         {
-            // Back always leads to page 20, the same page pushes open by default, and is reported
+            // Back always leads to the overview, the same page pushes open by default, and is reported
             // as handled.
-            BaseFragment.changeFragment(20);
+            BaseFragment.changeFragment((int)SideMenuActions.OVERVIEW);
             return true;
         }
 

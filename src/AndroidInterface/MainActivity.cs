@@ -410,8 +410,8 @@ namespace AndroidInterface
                     fragment = new InviteFriendsFragment();
                     break;
 
-                // Numeric cases from here use raw ids; they must stay equal to the values the
-                // callers pass, since no enum ties them together.
+                // Unnamed screens use raw ids; they must stay equal to the values the callers pass,
+                // since no enum ties them together.
                 case 17:
                     Window.SetSoftInputMode(SoftInput.AdjustResize);
                     fragment = new DraftQuestionFragment();
@@ -438,7 +438,7 @@ namespace AndroidInterface
                     fragment = new DeleteFromGroupFragment();
                     break;
 
-                case 24:
+                case (int)SideMenuActions.PREMIUM:
                     banner.Visibility = ViewStates.Gone;
                     fragment = new PremiumFragment();
                     break;
@@ -451,7 +451,7 @@ namespace AndroidInterface
                     banner.Visibility = ViewStates.Gone;
                     fragment = new AGBFragment();
                     break;
-                case 26:
+                case (int)SideMenuActions.IMPRESSUM:
                     banner.Visibility = ViewStates.Gone;
                     fragment = new ImpressumFragment();
                     break;

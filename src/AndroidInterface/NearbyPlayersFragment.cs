@@ -87,7 +87,7 @@ namespace AndroidInterface
 		}
 		public override bool onBack()
 		{
-			changeFragment(20);
+			changeFragment((int)SideMenuActions.OVERVIEW);
 			return true;
 		}
 	}

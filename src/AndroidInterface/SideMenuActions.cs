@@ -1,8 +1,7 @@
 namespace AndroidInterface
 {
-    // Screen ids for MainActivity.changeFragment. Callers also pass raw numbers: 8 (groups), 10
-    // (group detail), 20 (overview), 24 (premium) and 26 (imprint) land on the named cases; 17-19
-    // and 21-28 are screens without a name of their own, so no other member may take them.
+    // Screen ids for MainActivity.changeFragment. Callers pass raw numbers for the screens without
+    // a name of their own (17-19, 21-23, 25, 27 and 28), so no other member may take them.
     public enum SideMenuActions
     {
         LOGIN = 0,
