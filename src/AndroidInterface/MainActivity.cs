@@ -518,25 +518,25 @@ namespace AndroidInterface
             fragment.Show(SupportFragmentManager, "dialog");
         }
 
-        // Action codes 0 and 1 only apply on the login screen and 3 only on account settings. Any
-        // other screen treats obj as a menu id, so obj must then be a boxed int or the cast
-        // throws.
+        // The e-mail and nickname dialogs only apply on the login screen and the password dialog
+        // only on account settings. Any other screen treats obj as a menu id, so obj must then be a
+        // boxed int or the cast throws.
         public void onFragmentClick(int action, object obj)
         {
             if (currentFragment is LoginFragment)
             {
-                if (action == 0)
+                if (action == (int)InputDialogFragment.InputType.Email)
                 {
                     ((LoginFragment)currentFragment).beginPasswordReset((string)obj);
                 }
-                else if (action == 1)
+                else if (action == (int)InputDialogFragment.InputType.Nickname)
                 {
                     (currentFragment as LoginFragment).beginFBLogin(Xamarin.Facebook.AccessToken.CurrentAccessToken.Token, (string)obj);
                 }
             }
             else if (currentFragment is AccountSettingsFragment)
             {
-                if (action == 3)
+                if (action == (int)InputDialogFragment.InputType.Password)
                 {
                     ((AccountSettingsFragment)currentFragment).changePassword((string)obj);
                 }

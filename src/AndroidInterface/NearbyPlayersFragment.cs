@@ -27,18 +27,18 @@ namespace AndroidInterface
 			seekbar = View.FindViewById<SeekBar>(Resource.Id.seekBar1);
 			// Progress runs 0 to 195 and is offset by 5 throughout, giving the 5 to 200 mile
 			// radius. Progress 45 means 50 miles.
-			seekbar.Max = 195;
+			seekbar.Max = GeoPositionSettings.MAX_RANGE - GeoPositionSettings.MIN_RANGE;
 			seekbar.ProgressChanged += delegate {
-				activity.GeoPositionSettings.setRange(5 + seekbar.Progress);
+				activity.GeoPositionSettings.setRange(GeoPositionSettings.MIN_RANGE + seekbar.Progress);
 				updateText();
 			};
-			seekbar.Progress = activity.GeoPositionSettings.getRange() - 5;
+			seekbar.Progress = activity.GeoPositionSettings.getRange() - GeoPositionSettings.MIN_RANGE;
 			updateText();
-			startSearch(5 + seekbar.Progress);
+			startSearch(GeoPositionSettings.MIN_RANGE + seekbar.Progress);
 
 			var button = View.FindViewById<Button>(Resource.Id.button1);
 			button.Click += delegate {
-				startSearch(5 + seekbar.Progress);
+				startSearch(GeoPositionSettings.MIN_RANGE + seekbar.Progress);
 			};
 		}
 		private async void startSearch(int range)
@@ -63,7 +63,7 @@ namespace AndroidInterface
 		}
 		private void updateText()
 		{
-			View.FindViewById<TextView>(Resource.Id.textViewRange).Text = (5 + seekbar.Progress) + " " + GetString(Resource.String.miles);
+			View.FindViewById<TextView>(Resource.Id.textViewRange).Text = (GeoPositionSettings.MIN_RANGE + seekbar.Progress) + " " + GetString(Resource.String.miles);
 		}
 
 		public void OnItemClick(AdapterView parent, View view, int position, long id)
