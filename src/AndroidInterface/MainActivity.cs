@@ -312,12 +312,12 @@ namespace AndroidInterface
                     break;
 
                 case (int)SideMenuActions.LOGOUT:
-                    GameData.currentMenu = LANG.EX_LOGOUT;
+                    GameData.currentMenu = SideMenuEntries.EX_LOGOUT;
                     fragment = new LogoutFragment();
                     break;
 
                 case (int)SideMenuActions.ERLEDITIEREN:
-                    GameData.currentMenu = LANG.EX_ACCOUNTSETTINGS;
+                    GameData.currentMenu = SideMenuEntries.EX_ACCOUNTSETTINGS;
                     fragment = new AccountSettingsFragment();
                     break;
 
@@ -326,7 +326,7 @@ namespace AndroidInterface
                     // navigation happens.
                     if (showGuestUpgradePopup())
                         break;
-                    GameData.currentMenu = LANG.EX_AVATAR;
+                    GameData.currentMenu = SideMenuEntries.EX_AVATAR;
                     fragment = new AvatarFragment();
                     break;
 
@@ -339,7 +339,7 @@ namespace AndroidInterface
                     break;
 
                 case (int)SideMenuActions.OVERVIEW:
-                    GameData.currentMenu = LANG.EX_OVERVIEW;
+                    GameData.currentMenu = SideMenuEntries.EX_OVERVIEW;
                     // The overview fragment is reused across visits to keep its state; every other
                     // case builds a new instance.
                     if (overviewFragment == null)
@@ -352,17 +352,17 @@ namespace AndroidInterface
                 case (int)SideMenuActions.GROUPS:
                     if (showGuestUpgradePopup())
                         break;
-                    GameData.currentMenu = LANG.EX_GROUPS;
+                    GameData.currentMenu = SideMenuEntries.EX_GROUPS;
                     fragment = new GroupOverviewFragment();
                     break;
 
                 case (int)SideMenuActions.ADD_GROUP:
-                    GameData.currentMenu = LANG.EX_GROUPS;
+                    GameData.currentMenu = SideMenuEntries.EX_GROUPS;
                     fragment = new GroupModifyFragment();
                     break;
 
                 case (int)SideMenuActions.GROUP_DETAIL:
-                    GameData.currentMenu = LANG.EX_GROUPS;
+                    GameData.currentMenu = SideMenuEntries.EX_GROUPS;
                     fragment = new GroupDetailFragment();
                     break;
 
@@ -377,7 +377,7 @@ namespace AndroidInterface
                     break;
 
                 case (int)SideMenuActions.NEW_GAME:
-                    GameData.currentMenu = LANG.EX_NEWGAME;
+                    GameData.currentMenu = SideMenuEntries.EX_NEWGAME;
                     fragment = new NewGameFragment();
                     break;
 
@@ -547,43 +547,43 @@ namespace AndroidInterface
                 GameData.currentMenu = (int)obj;
                 switch ((int)obj)
                 {
-                    case LANG.EX_OVERVIEW:
+                    case SideMenuEntries.EX_OVERVIEW:
                         changeFragment((int)SideMenuActions.OVERVIEW);
                         break;
 
-                    case LANG.EX_GROUPS:
+                    case SideMenuEntries.EX_GROUPS:
                         changeFragment((int)SideMenuActions.GROUPS);
                         break;
 
-                    case LANG.EX_NEWGAME:
+                    case SideMenuEntries.EX_NEWGAME:
                         changeFragment((int)SideMenuActions.NEW_GAME);
                         break;
 
-                    case LANG.EX_INVITE_FRIENDS:
+                    case SideMenuEntries.EX_INVITE_FRIENDS:
                         changeFragment((int)SideMenuActions.INVITE_FRIENDS);
                         break;
 
-                    case LANG.EX_ACCOUNTSETTINGS:
+                    case SideMenuEntries.EX_ACCOUNTSETTINGS:
                         changeFragment((int)SideMenuActions.SETTINGS);
                         break;
 
-                    case LANG.EX_STATISTICS:
+                    case SideMenuEntries.EX_STATISTICS:
                         changeFragment((int)SideMenuActions.STATISTICS_MENU);
                         break;
 
-                    case LANG.EX_LOGOUT:
+                    case SideMenuEntries.EX_LOGOUT:
                         changeFragment((int)SideMenuActions.LOGOUT);
                         break;
 
-                    case LANG.EX_AVATAR:
+                    case SideMenuEntries.EX_AVATAR:
                         changeFragment((int)SideMenuActions.AVATAR);
                         break;
 
-                    case LANG.EX_MENU_IMPRESSUM:
+                    case SideMenuEntries.EX_MENU_IMPRESSUM:
                         changeFragment((int)SideMenuActions.IMPRESSUM);
                         break;
 
-                    case LANG.EX_HELP:
+                    case SideMenuEntries.EX_HELP:
                         changeFragment((int)SideMenuActions.HELP);
                         break;
                 }

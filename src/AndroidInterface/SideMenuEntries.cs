@@ -2,7 +2,7 @@ namespace AndroidInterface
 {
     // Side menu entries as MainActivity.onFragmentClick receives them: each value equals the
     // SideMenuFragment.ID_ constant of its entry, since the side menu sends the clicked view's id.
-    public static class LANG
+    public static class SideMenuEntries
     {
         public const int EX_OVERVIEW = SideMenuFragment.ID_OVERVIEW;
         public const int EX_GROUPS = SideMenuFragment.ID_MY_GROUP;
