@@ -137,7 +137,7 @@ namespace AndroidInterface
                         else
                         {
 
-                            // The empty last argument is the login-name slot that changePassword
+                            // The empty last argument is the partner-token slot that changePassword
                             // fills from a fresh login.
                             await UserManagementClient.updateUserData(changes.email, changes.username, changes.password, changes.postcode,"");
                             updated = true;
@@ -189,7 +189,7 @@ namespace AndroidInterface
 
                 try
                 {
-                    String userId = SharedCodeBase.Model.User.me().name;
+                    String userName = SharedCodeBase.Model.User.me().name;
 
                     // An empty old password is rejected without any network call.
                     if (oldPassword.Length == 0)
@@ -200,13 +200,13 @@ namespace AndroidInterface
                     {
                         // The login result is passed on to the profile update and to the password
                         // change.
-                        String newLoginName = await AuthenticationClient.antenneLogin(userId, oldPassword);
+                        String antenneToken = await AuthenticationClient.antenneLogin(userName, oldPassword);
 
                         // A failed profile update is reported here and ends the change: the
                         // password, the name and the saved credentials stay as they were.
                         try
                         {
-                            await UserManagementClient.updateUserData(changes.email, changes.username, changes.password, changes.postcode, newLoginName);
+                            await UserManagementClient.updateUserData(changes.email, changes.username, changes.password, changes.postcode, antenneToken);
                         }
                         catch (ClientException c)
                         {
@@ -224,7 +224,7 @@ namespace AndroidInterface
                         // An empty new password means no password change.
                         if (changes.password.Length > 0)
                         {
-                            await AuthenticationClient.antenneChangePW(newLoginName, oldPassword, changes.password);
+                            await AuthenticationClient.antenneChangePW(antenneToken, oldPassword, changes.password);
                         }
 
                         GameData.user.name = changes.username;

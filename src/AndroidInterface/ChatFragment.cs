@@ -319,12 +319,12 @@ namespace AndroidInterface
 								var bm = ((BitmapDrawable)preview.Drawable).Bitmap;
 								bm.Compress(Android.Graphics.Bitmap.CompressFormat.Png, 100, bos);
 
-								Message msg2 = await ChatClient.sendMessageWithImage(user.userId, "", bos);
+								Message imageMessage = await ChatClient.sendMessageWithImage(user.userId, "", bos);
 								// Add throws if the returned image_url is already cached. That
 								// exception is reported through the error dialog below, after the
 								// message has already been sent.
-								images.Add(msg2.image_url, bm);
-								adapter.Add(msg2);
+								images.Add(imageMessage.image_url, bm);
+								adapter.Add(imageMessage);
 								listView.SetSelection(adapter.Count - 1);
 
 							}
@@ -385,17 +385,17 @@ namespace AndroidInterface
 			using (var l = await GameData.m_lock.LockAsync())
 			{
 				
-				List<Message> l2;
+				List<Message> messages;
 				try
 				{
 					
 					if (grp != null)
 					{
-						l2 = await ChatClient.getGroupChat(grp.groupId, "0", "50");
+						messages = await ChatClient.getGroupChat(grp.groupId, "0", "50");
 					}
 					else
 					{
-						l2 = await ChatClient.getChat(user.userId, "0", "50", true);
+						messages = await ChatClient.getChat(user.userId, "0", "50", true);
 					}
 
 				}
@@ -417,15 +417,15 @@ namespace AndroidInterface
 
 				// The server list is reversed so that the newest message ends up last, next to the
 				// input box.
-				l2.Reverse();
+				messages.Reverse();
 
 				// The adapter is rebuilt only when the newest message id has changed, so a refresh
 				// with no change keeps the user's scroll position. An empty server list empties it.
-				if (adapter.Count == 0 || l2.Count == 0 || l2[l2.Count - 1].messageID != adapter.GetItem(adapter.Count - 1).messageID)
+				if (adapter.Count == 0 || messages.Count == 0 || messages[messages.Count - 1].messageID != adapter.GetItem(adapter.Count - 1).messageID)
 				{
 					adapter.Clear();
-					adapter.AddAll(l2);
-					listView.SetSelection(l2.Count - 1);
+					adapter.AddAll(messages);
+					listView.SetSelection(messages.Count - 1);
 				}
 
 				// Each refresh schedules the next one after a ten-second sleep on a pool thread,

@@ -53,7 +53,7 @@ namespace AndroidInterface
             this.leave.Visibility = ViewStates.Invisible;
             
             (this.Activity as MainActivity).initActionBar(GetString(Resource.String.groupTitle), Resource.Drawable.icon_home, 0);
-            fetchUser();
+            fetchGroup();
             return view;
         }
 
@@ -96,7 +96,7 @@ namespace AndroidInterface
                     }
                     else
                     {
-                        leaveGroup();
+                        leaveOrJoinGroup();
                     }
                     break;
                 default:
@@ -112,7 +112,7 @@ namespace AndroidInterface
                 .SetMessage(GetString(Resource.String.leaveGroup_popup_message))
                 .SetPositiveButton(GetString(Resource.String.yes_string), (sender, args) =>
                 {
-                    leaveGroup();
+                    leaveOrJoinGroup();
                 })
                 .SetNegativeButton(GetString(Resource.String.no_string), (sender, args) =>
                 {
@@ -133,7 +133,7 @@ namespace AndroidInterface
             popup.Show();
         }
 
-        private async void leaveGroup()
+        private async void leaveOrJoinGroup()
         {
             using (await GameData.m_lock.LockAsync())
             {
@@ -184,7 +184,7 @@ namespace AndroidInterface
 
         }
 
-        private async void fetchUser()
+        private async void fetchGroup()
         {
             using (await GameData.m_lock.LockAsync())
             {

@@ -827,16 +827,16 @@ namespace AndroidInterface
         // 600 dp, which counts as a tablet.
         public bool isTablet()
         {
-            int width;
+            int shorterSide;
             if (Android.Content.Res.Resources.System.DisplayMetrics.WidthPixels > Android.Content.Res.Resources.System.DisplayMetrics.HeightPixels)
             {
-                width = Android.Content.Res.Resources.System.DisplayMetrics.HeightPixels;
+                shorterSide = Android.Content.Res.Resources.System.DisplayMetrics.HeightPixels;
             }
             else
             {
-                width = Android.Content.Res.Resources.System.DisplayMetrics.WidthPixels;
+                shorterSide = Android.Content.Res.Resources.System.DisplayMetrics.WidthPixels;
             }
-            return width * (160f / Android.Content.Res.Resources.System.DisplayMetrics.DensityDpi) >= 600;
+            return shorterSide * (160f / Android.Content.Res.Resources.System.DisplayMetrics.DensityDpi) >= 600;
         }
 
         

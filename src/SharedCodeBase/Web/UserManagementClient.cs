@@ -10,11 +10,11 @@ namespace SharedCodeBase.Web
 {
 	public class UserManagementClient
 	{
-		// loginName is the fresh partner token when the partner password changes, "" otherwise.
-		public static async Task updateUserData (string email, string name, string password, string postcode, string loginName)
+		// antenneToken is the fresh partner token when the partner password changes, "" otherwise.
+		public static async Task updateUserData (string email, string name, string password, string postcode, string antenneToken)
 		{
 			var args = new Dictionary<string, string> {
-				{ "email", email }, { "name", name }, { "password", password }, { "plz", postcode }, { "antenne_token", loginName }
+				{ "email", email }, { "name", name }, { "password", password }, { "plz", postcode }, { "antenne_token", antenneToken }
 			};
 			await BaseClient.Instance.postAuthed ("ws/user/update", args);
 		}
