@@ -79,11 +79,11 @@ namespace AndroidInterface
         {
             View backgroundView = view.FindViewById(Resource.Id.sound_toggle);
 
-            backgroundView.SetBackgroundResource(soundOn ? Resource.Drawable.rounded_background_blue_inactive : Resource.Drawable.rounded_background_blue_inactive);
+            backgroundView.SetBackgroundResource(Resource.Drawable.rounded_background_blue_inactive);
 
             View toggleView = backgroundView.FindViewById(Resource.Id.sound_toggle_button);
 
-            toggleView.SetBackgroundResource(soundOn ? Resource.Drawable.rounded_background_green : Resource.Drawable.rounded_background_green);
+            toggleView.SetBackgroundResource(Resource.Drawable.rounded_background_green);
 
             ((ImageView)backgroundView.FindViewById(Resource.Id.sound_toggle_icon)).SetImageResource(soundOn ? Resource.Drawable.speaker_normal_white : Resource.Drawable.speaker_mute_white);
 
@@ -254,11 +254,11 @@ namespace AndroidInterface
             {
                 case Resource.Id.signUpButton:
                     Changes changes = new Changes();
-                    changes.email = emailEditText.Text.ToString();
-                    changes.password = passwordEditText.Text.ToString();
-                    changes.username = usernameEditText.Text.ToString();
-                    changes.postcode = postcodeEditText.Text.ToString();
-                    String repeat = repeatEditText.Text.ToString();
+                    changes.email = emailEditText.Text;
+                    changes.password = passwordEditText.Text;
+                    changes.username = usernameEditText.Text;
+                    changes.postcode = postcodeEditText.Text;
+                    String repeat = repeatEditText.Text;
                    
                     
                     // Facebook accounts never send a password, so the repeat field is ignored. In

@@ -30,7 +30,7 @@ namespace AndroidInterface
             {
                 if (!images.TryGetValue(url, out bmp) || bmp == null)
                 {
-                    bmp = await new AndroidImageDownloader().GetImageAsync(new Uri(url), false) as Bitmap;
+                    bmp = await new AndroidImageDownloader().GetImageAsync(new Uri(url), false);
                     images[url] = bmp;
                 }
             }

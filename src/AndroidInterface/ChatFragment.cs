@@ -123,7 +123,7 @@ namespace AndroidInterface
 						}
 						else
 						{
-							bmp = await new AndroidImageDownloader().GetImageAsync(new System.Uri(msg.image_url), false) as Bitmap;
+							bmp = await new AndroidImageDownloader().GetImageAsync(new System.Uri(msg.image_url), false);
 							// A failed download stores null here. The checks above treat a null
 							// entry as missing, so the download is tried again the next time the
 							// row is drawn.
@@ -431,7 +431,7 @@ namespace AndroidInterface
 				// Each refresh schedules the next one after a ten-second sleep on a pool thread,
 				// so polling continues as a chain. Once Activity is gone, the call throws and the
 				// exception is swallowed, which ends the chain.
-				Action<object> act = (o) =>
+				System.Threading.ThreadPool.QueueUserWorkItem((o) =>
 				{
 
 					System.Threading.Thread.Sleep(10000);
@@ -444,9 +444,7 @@ namespace AndroidInterface
 
 					}
 
-				};
-
-				System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(act));
+				});
 			}
 		}
 

@@ -29,7 +29,7 @@ namespace AndroidInterface {
                 // fragment.
                 if (intent.HasExtra("refresh")) {
                     BaseFragment frag = (activity.Target as MainActivity).getCurrentFragment();
-                    if (frag != null && frag is OverviewFragment) {
+                    if (frag is OverviewFragment) {
                         (frag as OverviewFragment).fetchData();
                         (frag as OverviewFragment).showGameFinishedPopups();
                     }

@@ -86,14 +86,14 @@ namespace AndroidInterface
             }
             else if (type.Equals("challenge_expiring"))
             {
-                title = (GetString(Resource.String.interface_push_game_own_turn));
+                title = GetString(Resource.String.interface_push_game_own_turn);
                 // These strings hold a "%@" placeholder and are filled by plain replace instead of
                 // Format.
                 message = GetString(Resource.String.interface_push_challenge_expiring_sub).Replace("%@", data.GetString("challenger_name", ""));
             }
             else if (type.Equals("game_expiring"))
             {
-                title = (GetString(Resource.String.interface_push_game_own_turn));
+                title = GetString(Resource.String.interface_push_game_own_turn);
                 message = GetString(Resource.String.interface_push_game_expiring_sub).Replace("%@", data.GetString("challenger_name", ""));
             }
             else if (type.Equals("text"))
@@ -185,7 +185,7 @@ namespace AndroidInterface
             if ((int)Build.VERSION.SdkInt >= 21)
             {
                 // Color tints the icon on API 21 and later.
-                notification.Color = (int)Resources.GetColor(Resource.Color.android_notify);
+                notification.Color = Resources.GetColor(Resource.Color.android_notify);
             }
 
 

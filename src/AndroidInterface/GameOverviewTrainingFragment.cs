@@ -78,8 +78,7 @@ namespace AndroidInterface
         }
 
         private void openRoundResult() {
-            RoundResultPopup roundResultPopup = new RoundResultPopup(training);
-            roundResultPopup.Show(FragmentManager, "RoundResult");
+            new RoundResultPopup(training).Show(FragmentManager, "RoundResult");
         }
     }
 }

@@ -89,7 +89,7 @@ namespace AndroidInterface
                     GroupModifyFragment.gEdit = group;
                     changeFragment((int)SideMenuActions.ADD_GROUP);
                     break;
-                case Resource.Id.leave:;
+                case Resource.Id.leave:
                     if (member)
                     {
                         showLeaveGroupPopup();
@@ -162,7 +162,7 @@ namespace AndroidInterface
                 }
                 catch (ClientException e)
                 {
-                    if (e.errorCode.ToString().ToUpper().Equals("TIMEOUT"))
+                    if (e.errorCode == ErrorCode.TIMEOUT)
                     {
                         changeFragment((int)SideMenuActions.GROUPS);
                     }
@@ -215,8 +215,7 @@ namespace AndroidInterface
                 try
                 {
                     (this.Activity as MainActivity).initActionBar(GetString(Resource.String.groupTitle), Resource.Drawable.icon_home, Resource.Drawable.icon_chat);
-                    int cnt = await ChatClient.checkGroupChat(group.groupId);
-                    int chatCnt = cnt;
+                    int chatCnt = await ChatClient.checkGroupChat(group.groupId);
 
                     try
                     {
@@ -258,7 +257,6 @@ namespace AndroidInterface
             List<GroupUser> users = group.users;
             if (!group.name.Equals("Bayern"))
             {
-                member = false;
                 member = GameData.memberOf(group);
 
                 this.leave.Visibility = ViewStates.Visible;

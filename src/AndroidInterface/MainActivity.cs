@@ -663,7 +663,7 @@ namespace AndroidInterface
         {
             base.OnActivityResult(requestCode, resultCode, data);
             // Any result other than Ok is passed to the Facebook manager as Canceled.
-            manager.OnActivityResult(requestCode, (int)resultCode == (int)Result.Ok ? (int)Result.Ok : (int)Result.Canceled, data);
+            manager.OnActivityResult(requestCode, resultCode == Result.Ok ? (int)Result.Ok : (int)Result.Canceled, data);
             if(shop != null)
                 shop.OnActivityResult(requestCode, resultCode, data);
             // Results are forwarded to the avatar or chat fragment by hand, since they started the

@@ -12,8 +12,7 @@ namespace AndroidInterface
 		UserAdapter userAdapter;
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
-			var view = inflater.Inflate(Resource.Layout.fragment_nearby_players, null);
-			return view;
+			return inflater.Inflate(Resource.Layout.fragment_nearby_players, null);
 		}
 		public override void OnActivityCreated(Bundle savedInstanceState)
 		{
@@ -45,7 +44,7 @@ namespace AndroidInterface
 		{
 			// Holding the lock makes a second tap wait for the running search rather than overlap
 			// it.
-			using (var releaser = await GameData.m_lock.LockAsync()) {
+			using (await GameData.m_lock.LockAsync()) {
 				showProgressDialog();
 				try {
 					var userList = await UserClient.inRange(range);

@@ -35,10 +35,10 @@ namespace AndroidInterface
 
         public override Android.Views.View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) {
             // Must run before the content is set, which happens after OnCreateView returns.
-            this.Dialog.Window.RequestFeature(Android.Views.WindowFeatures.NoTitle);
-            this.Dialog.Window.DecorView.SetBackgroundColor(Android.Graphics.Color.White);
+            Dialog.Window.RequestFeature(Android.Views.WindowFeatures.NoTitle);
+            Dialog.Window.DecorView.SetBackgroundColor(Android.Graphics.Color.White);
 
-            float scale = base.Resources.DisplayMetrics.Density;
+            float scale = Resources.DisplayMetrics.Density;
 
             ScrollView view = (ScrollView) inflater.Inflate(Resource.Layout.result_popup_layout, container, false);
             LinearLayout layout = view.FindViewById<LinearLayout>(Resource.Id.resultLayout);
@@ -69,7 +69,7 @@ namespace AndroidInterface
             // list must hold at least questions.Count entries or that row's answer view is skipped
             // by the catch below.
             for (int i = 0; i < questions.Count; i++) {
-                LinearLayout qa = new LinearLayout(base.Activity);
+                LinearLayout qa = new LinearLayout(Activity);
                 qa.SetPadding((int)(scale * 5), (int)(scale * 5), (int)(scale * 5), (int)(scale * 5));
                 qa.SetBackgroundResource(Resource.Drawable.rounded_corners_h);
                 qa.Orientation = Android.Widget.Orientation.Vertical;
@@ -77,26 +77,26 @@ namespace AndroidInterface
 
 
                 // question view
-                TextView question = new TextView(base.Activity);
+                TextView question = new TextView(Activity);
                 question.Text = "Frage " + (i+1) + "\n" + questions[i].text;
-                question.SetTextSize(Android.Util.ComplexUnitType.Px, base.Resources.GetDimension(Resource.Dimension.buttonText));
+                question.SetTextSize(Android.Util.ComplexUnitType.Px, Resources.GetDimension(Resource.Dimension.buttonText));
                 question.Gravity = GravityFlags.Center;
                 qa.AddView(question);
 
                 // correct answer view
-                TextView answer = new TextView(base.Activity);
+                TextView answer = new TextView(Activity);
                 answer.Text = "Antwort: " + questions[i].correctAnswerText;
-                answer.SetTextSize(Android.Util.ComplexUnitType.Px, base.Resources.GetDimension(Resource.Dimension.buttonText));
+                answer.SetTextSize(Android.Util.ComplexUnitType.Px, Resources.GetDimension(Resource.Dimension.buttonText));
                 answer.SetTypeface(answer.Typeface, TypefaceStyle.Bold);
                 answer.Gravity = GravityFlags.Center;
                 qa.AddView(answer);
 
                 // my answer view
                 try {
-                    TextView me = new TextView(base.Activity);
+                    TextView me = new TextView(Activity);
                     me.Text = GameData.user.name;
                     me.SetPadding((int)(scale * 10), 0, 0, 0);
-                    me.SetTextSize(Android.Util.ComplexUnitType.Px, base.Resources.GetDimension(Resource.Dimension.buttonText));
+                    me.SetTextSize(Android.Util.ComplexUnitType.Px, Resources.GetDimension(Resource.Dimension.buttonText));
                     me.Gravity = GravityFlags.Left | GravityFlags.CenterVertical;
                     me.Visibility = ViewStates.Gone;
                     // The name label is added Gone and only made visible after the whole answer
@@ -115,7 +115,7 @@ namespace AndroidInterface
                     ((RelativeLayout.LayoutParams)selfLayout.FindViewById<AvatarView>(Resource.Id.userImage).LayoutParameters).AddRule(LayoutRules.AlignParentRight, 0);
                     // SrcAtop tints the row background while keeping its shape: green when the
                     // answer was correct, red otherwise.
-                    selfLayout.Background.SetColorFilter(base.Resources.GetColor(answers[i].correct ? Resource.Color.CorrectGreen : Resource.Color.WrongRed), Android.Graphics.PorterDuff.Mode.SrcAtop);
+                    selfLayout.Background.SetColorFilter(Resources.GetColor(answers[i].correct ? Resource.Color.CorrectGreen : Resource.Color.WrongRed), Android.Graphics.PorterDuff.Mode.SrcAtop);
 
                     layout.AddView(selfLayout);
                     // Reached only when every step above succeeded; a missing answer or avatar
@@ -128,10 +128,10 @@ namespace AndroidInterface
                     // Only a match sets oppanswers; a practice session leaves it null, so no
                     // opponent row is shown.
                     if (oppanswers != null) {
-                        TextView opponent = new TextView(base.Activity);
+                        TextView opponent = new TextView(Activity);
                         opponent.Text = game.opponent.name;
                         opponent.SetPadding(0, 0, (int)(scale * 10), 0);
-                        opponent.SetTextSize(Android.Util.ComplexUnitType.Px, base.Resources.GetDimension(Resource.Dimension.buttonText));
+                        opponent.SetTextSize(Android.Util.ComplexUnitType.Px, Resources.GetDimension(Resource.Dimension.buttonText));
                         opponent.Gravity = GravityFlags.Right | GravityFlags.CenterVertical;
                         // Same rule as for the player's label: shown only once the opponent row is
                         // in place.
@@ -148,7 +148,7 @@ namespace AndroidInterface
                         ((RelativeLayout.MarginLayoutParams)opponentLayout.FindViewById<TextView>(Resource.Id.answerText).LayoutParameters).RightMargin = (int)(15 * scale);
                         opponentLayout.FindViewById<AvatarView>(Resource.Id.userImage).Visibility = ViewStates.Visible;
                         opponentLayout.FindViewById<AvatarView>(Resource.Id.userImage).loadSettings(game.opponent);
-                        opponentLayout.Background.SetColorFilter(base.Resources.GetColor(oppanswers[i].correct ? Resource.Color.CorrectGreen : Resource.Color.WrongRed), Android.Graphics.PorterDuff.Mode.SrcAtop);
+                        opponentLayout.Background.SetColorFilter(Resources.GetColor(oppanswers[i].correct ? Resource.Color.CorrectGreen : Resource.Color.WrongRed), Android.Graphics.PorterDuff.Mode.SrcAtop);
 
                         layout.AddView(opponentLayout);
                         opponent.Visibility = ViewStates.Visible;
@@ -158,21 +158,21 @@ namespace AndroidInterface
 
                 // Blank spacer, 20 dp high, between question cards; zero width because only its
                 // height matters in the vertical layout.
-                View v = new View(base.Activity);
+                View v = new View(Activity);
                 v.LayoutParameters = new LinearLayout.LayoutParams(0, (int)(20 * scale));
 
                 layout.AddView(v);
             }
 
-            button = new Button(base.Activity);
+            button = new Button(Activity);
             button.Text = "OK";
             button.SetBackgroundResource(Resource.Drawable.btn_yellow);
             button.SetOnClickListener(this);
-            button.SetTextColor(base.Resources.GetColorStateList(Resource.Color.btnTextColor));
+            button.SetTextColor(Resources.GetColorStateList(Resource.Color.btnTextColor));
             // Clears the default minimum height so the button's size follows its text and
             // background.
             button.SetMinHeight(0);
-            button.SetTextSize(Android.Util.ComplexUnitType.Px, base.Resources.GetDimension(Resource.Dimension.buttonText));
+            button.SetTextSize(Android.Util.ComplexUnitType.Px, Resources.GetDimension(Resource.Dimension.buttonText));
             layout.AddView(button);
             return view;
         }
@@ -182,7 +182,7 @@ namespace AndroidInterface
         /// </summary>
         public void OnClick(View v) {
             if (v == button)
-                this.Dismiss();
+                Dismiss();
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using Android.Graphics;
-using System.Runtime.CompilerServices;
 using SharedCodeBase;
 using SharedCodeBase.Model;
 

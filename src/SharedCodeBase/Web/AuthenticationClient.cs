@@ -81,13 +81,9 @@ namespace SharedCodeBase.Web
 
 		public static async Task<User>  guestLogin()
 		{
-			// The Guid constructor gives an all-zero value that is replaced at once; every guest
-			// login sends a fresh random identifier, so the server creates a new guest each time.
-			var guid = new Guid ();
-			guid = Guid.NewGuid ();
-			string xamGuid = guid.ToString ();
-
-			Dictionary<String, String> args =  new Dictionary<String, String> { { "identifier", xamGuid} };
+			// Every guest login sends a fresh random identifier, so the server creates a new guest
+			// each time.
+			Dictionary<String, String> args =  new Dictionary<String, String> { { "identifier", Guid.NewGuid ().ToString ()} };
 			JsonValue response = await BaseClient.Instance.post ("ws/guest_login", args);
 
 			User user = User.createFromInfo (response ["user"]);

@@ -22,11 +22,10 @@ namespace SharedCodeBase.Web
 		public async static Task<JsonArray> getCategoryStats()
 		{
 			JsonValue response = await Instance.postAuthed ("ws/statistics/category_stats", null);
-			JsonValue data = response;
 
 			// The "as" cast yields null when the field is missing or not an array, so callers must
 			// handle a null result.
-			JsonArray result = data ["category_stats"] as JsonArray;
+			JsonArray result = response ["category_stats"] as JsonArray;
 
 			return result; 
 		}
@@ -34,9 +33,8 @@ namespace SharedCodeBase.Web
 		public async static Task<JsonValue> getUserStats()
 		{
 			JsonValue response = await Instance.postAuthed ("ws/statistics/user_stats", null);
-			JsonValue data = response;
 
-			JsonValue result = data ["user_stats"];
+			JsonValue result = response ["user_stats"];
 
 			return result; 
 		}
@@ -44,9 +42,8 @@ namespace SharedCodeBase.Web
 		public async static Task<List<User>> getBestUser()
 		{
 			JsonValue response = await Instance.postAuthed ("ws/statistics/top_user", null);
-			JsonValue data = response;
 
-			JsonArray userList = data ["top_user"] as JsonArray;
+			JsonArray userList = response ["top_user"] as JsonArray;
 
 			// Each array entry becomes a User; a missing "top_user" field makes userList null and
 			// this line throws.
@@ -60,9 +57,8 @@ namespace SharedCodeBase.Web
 		public async static Task<List<Group>> getBestGroup()
 		{
 			JsonValue response = await Instance.postAuthed ("ws/statistics/top_groups", null);
-			JsonValue data = response;
 
-			JsonArray groupList = data ["top_groups"] as JsonArray;
+			JsonArray groupList = response ["top_groups"] as JsonArray;
 
 			// Same rule as for users: a missing "top_groups" array throws here instead of
 			// returning an empty list.
@@ -78,9 +74,8 @@ namespace SharedCodeBase.Web
 		public async static Task<JsonArray> getResultsByGroup()
 		{
 			JsonValue response = await Instance.postAuthed ("ws/statistics/user_group_stats", null);
-			JsonValue data = response;
 
-			JsonArray result = data ["user_group_stats"] as JsonArray;
+			JsonArray result = response ["user_group_stats"] as JsonArray;
 
 			return result; 
 		}
@@ -88,9 +83,8 @@ namespace SharedCodeBase.Web
 		public async static Task<JsonArray> getMostPlayed()
 		{
 			JsonValue response = await Instance.postAuthed ("ws/statistics/user_top_opponents", null);
-			JsonValue data = response;
 
-			JsonArray result = data ["user_top_opponents"] as JsonArray;
+			JsonArray result = response ["user_top_opponents"] as JsonArray;
 
 			return result; 
 		}
